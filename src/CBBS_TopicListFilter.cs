@@ -1,0 +1,30 @@
+namespace IxveTix
+{
+	using System.Data.SqlClient;
+	using System.Web.UI.WebControls;
+	using System.Web;
+
+	#region Declarations
+
+
+	public enum MessageType
+	{
+		Topic,
+		Reply
+	}
+
+	public enum RowType
+	{
+		Odd,
+		Even
+	}
+
+	public enum BrowserType
+	{
+		IE,
+		NonIE
+	}
+
+	#endregion
+
+}
