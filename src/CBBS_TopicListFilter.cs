@@ -19,11 +19,6 @@ namespace IxveTix
 		Even
 	}
 
-	public enum BrowserType
-	{
-		IE,
-		NonIE
-	}
 
 	#endregion
 

@@ -198,7 +198,7 @@ namespace IxveTix {
                 expandingMessages = true;
             }
 			
-			if (CBBS_User.Browser == Browsers.IE && expandingMessages) {
+			if (CBBS_User.Browser == BrowserType.IE && expandingMessages) {
 				lnkExpandCollapseAll.NavigateUrl = "javascript:ExpandCollapseAll('" + ExpandCollapseAllIdList + "');";
 			} else {
 				lnkExpandCollapseAll.Visible = false;

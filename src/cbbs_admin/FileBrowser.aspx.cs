@@ -9,7 +9,6 @@ namespace IxveTix.cbbs_admin{
 	using System.Collections;
 	using System.Resources;
 	using System.Configuration;
-	using IxveTix.Components;
 
 	/// <summary>
 	///		Summary description for FileBrowser.

@@ -4,7 +4,6 @@ namespace IxveTix.cbbs_admin{
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
 	using System.Data.SqlTypes;
-	using IxveTix.Components;
 	
 	/// <summary>
 	/// Summary description for referrers.

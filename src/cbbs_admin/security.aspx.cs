@@ -3,7 +3,6 @@ namespace IxveTix.cbbs_admin{
 	using System.Web;
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
-	using IxveTix.Components;
 	
 	/// <summary>
 	/// Summary description for security.

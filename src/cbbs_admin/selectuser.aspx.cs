@@ -4,7 +4,6 @@ namespace IxveTix.cbbs_admin{
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
 	using System.Configuration;
-	using IxveTix.Components;
 	
 	/// <summary>
 	/// Summary description for selectuser.
