@@ -404,7 +404,7 @@ namespace IxveTix
                 if (_obscenityitemtrim == string.Empty)
                     continue;
 
-                while (_inputtext.IndexOf(_obscenityitemtrim, _inputstart) != -1)
+                while (_inputdata.ToLower().IndexOf(_obscenityitemtrim, _inputstart) != -1)
                 {
                     _inputpos = _inputdata.ToLower().IndexOf(_obscenityitemtrim, _inputstart);
 
@@ -459,7 +459,7 @@ namespace IxveTix
                         }
                     }
 
-                    _inputstart = _inputend;
+                    _inputstart = _inputend + 1;
                 }
 
             }
