@@ -1,0 +1,1 @@
+<%@ Application Inherits="IxveTix.Global" Language="C#" %>
