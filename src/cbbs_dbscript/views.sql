@@ -1,0 +1,5 @@
+/*
+--*No views needed
+*/
+DO 0
+go
