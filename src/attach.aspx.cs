@@ -255,8 +255,8 @@ namespace IxveTix {
 
 		private string AttachmentFilePath(string sFileName) {
 				string basePath = Path.GetFullPath(Server.MapPath ("cbbs_attachments\\"));
-				if (!basePath.EndsWith("\\")) {
-					basePath += "\\";
+				if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString())) {
+					basePath += Path.DirectorySeparatorChar;
 				}
 				string folder = Path.GetFullPath(basePath + AttachmentsId + "\\");
 				string filePath = Path.GetFullPath(folder + sFileName);

@@ -518,7 +518,7 @@ namespace IxveTix
 							if(bbs.NotifyAddresses!="")
 							{
 								bbs.NotifyAddresses = bbs.NotifyAddresses + ",";
-								bbs.NotifyAddresses = bbs.NotifyAddresses.Replace(LoggedInUser.Email + ",","");
+								if(LoggedInUser.Email != "") bbs.NotifyAddresses = bbs.NotifyAddresses.Replace(LoggedInUser.Email + ",","");
 								bbs.NotifyAddresses = bbs.NotifyAddresses.TrimEnd(',');
 								m.Bcc = bbs.NotifyAddresses.Replace(",",";");
 								m.Subject = System.Configuration.ConfigurationSettings.AppSettings["PageTitle"] + " - new topic notification.";

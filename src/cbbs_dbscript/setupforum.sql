@@ -13,8 +13,8 @@ go
 --*Added the forum General discussion
 */
 INSERT INTO cbbs_forums (GroupId, OrderId, Title, Description, Header, Rules, Obscenities, ItemsPerPage,
-	AllowAnonymous, MessageFormatting, FileExtensions, FileMaxSize, NotifyAddresses, SecurityLevel)
-SELECT g.GroupId, 1, 'General discussion', 'Talk about anything.', '', '', '', 20, 1, 1, '', '', '', 0
+	AllowAnonymous, MessageFormatting, Attachments, FileExtensions, FileMaxSize, NotifyAddresses, SecurityLevel)
+SELECT g.GroupId, 1, 'General discussion', 'Talk about anything.', '', '', '', 20, 1, 1, 1, '', '', '', 0
 FROM cbbs_groups g WHERE g.Title = 'General'
 go
 /*

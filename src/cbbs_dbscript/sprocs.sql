@@ -118,6 +118,168 @@ BEGIN
 END
 go
 -- == section: topics, replies, posting, attachments ==
+DROP PROCEDURE IF EXISTS cbbs_TopicList
+go
+/*
+--*Created procedure cbbs_TopicList
+*/
+CREATE PROCEDURE cbbs_TopicList(IN CBBSID INT, IN LastReplyIn INT, IN Author INT, IN Page INT, IN PageSize INT,
+	IN SetSection VARCHAR(100), IN SearchCriteria VARCHAR(200), IN AttachmentsOnly TINYINT(1),
+	IN ImageAttachmentsOnly TINYINT(1), IN OrderByField VARCHAR(25), IN OrderByDirection VARCHAR(4), OUT TotalRecs INT)
+BEGIN
+	DECLARE vSearch VARCHAR(400) DEFAULT REPLACE(IFNULL(SearchCriteria, ''), '''''', '''');
+	DECLARE vField VARCHAR(25) DEFAULT 'LastReply';
+	DECLARE vAsc TINYINT(1) DEFAULT IF(UPPER(IFNULL(OrderByDirection, '')) = 'ASC', 1, 0);
+	DECLARE vSize INT DEFAULT IF(IFNULL(PageSize, 0) < 1, 20, PageSize);
+	DECLARE vOffset INT DEFAULT (GREATEST(IFNULL(Page, 1), 1) - 1) * IF(IFNULL(PageSize, 0) < 1, 20, PageSize);
+	IF OrderByField IN ('LastReply', 'Subtitle', 'Author', 'Replies') THEN
+		SET vField = OrderByField;
+	END IF;
+	SET vSearch = CONCAT('%', REPLACE(REPLACE(REPLACE(vSearch, '\\', '\\\\'), '%', '\\%'), '_', '\\_'), '%');
+	DROP TEMPORARY TABLE IF EXISTS tmp_cbbs_topics;
+	CREATE TEMPORARY TABLE tmp_cbbs_topics (PostID INT PRIMARY KEY, Depth INT NOT NULL DEFAULT 0, Replies INT,
+		LastReply DATETIME, AuthorName VARCHAR(100));
+	INSERT INTO tmp_cbbs_topics (PostID, Replies, LastReply, AuthorName)
+	SELECT p.PostID, cbbs_fnTopicReplies(p.PostID), cbbs_fnTopicLastPost(p.PostID), IFNULL(u.Username, p.Author)
+	FROM cbbs_posts p LEFT JOIN cbbs_users u ON u.UserID = p.UserID
+	WHERE p.CBBSID = CBBSID AND p.ParentID = 0
+		AND (IFNULL(SetSection, '') = '' OR p.Title = SetSection)
+		AND (IFNULL(Author, 0) = 0 OR p.UserID = Author)
+		AND (vSearch = '%%' OR p.Subtitle LIKE vSearch OR p.Body LIKE vSearch OR IFNULL(u.Username, p.Author) LIKE vSearch
+			OR EXISTS (SELECT 1 FROM cbbs_posts r WHERE r.ParentID = p.PostID AND r.Body LIKE vSearch))
+		AND (IFNULL(AttachmentsOnly, 0) = 0 OR EXISTS (SELECT 1 FROM cbbs_attachments a WHERE a.Ref = p.FileRef))
+		AND (IFNULL(ImageAttachmentsOnly, 0) = 0 OR EXISTS (SELECT 1 FROM cbbs_attachments a WHERE a.Ref = p.FileRef
+			AND (a.Name LIKE '%.gif' OR a.Name LIKE '%.jpg')));
+	IF IFNULL(LastReplyIn, 0) > 0 THEN
+		DELETE FROM tmp_cbbs_topics WHERE tmp_cbbs_topics.LastReply < NOW() - INTERVAL LastReplyIn DAY;
+	END IF;
+	SET TotalRecs = (SELECT COUNT(*) FROM tmp_cbbs_topics);
+	SELECT p.PostID, p.ParentID AS ParentId, t.Depth, IFNULL(p.Title, '') AS Title, IFNULL(p.Subtitle, '') AS Subtitle,
+		p.FileRef,
+		(SELECT GROUP_CONCAT(a.Name ORDER BY a.AttachmentId SEPARATOR '*') FROM cbbs_attachments a WHERE a.Ref = p.FileRef) AS Attachments,
+		(SELECT GROUP_CONCAT(IFNULL(a.Size, '0') ORDER BY a.AttachmentId SEPARATOR '*') FROM cbbs_attachments a WHERE a.Ref = p.FileRef) AS AttachmentsSizes,
+		p.Author, p.AuthorEmail, p.IsAnonymous, p.Posted, u.Username AS AuthenticatedAuthor, p.UserID,
+		IFNULL(p.Body, '') AS Body, t.Replies, t.LastReply
+	FROM tmp_cbbs_topics t JOIN cbbs_posts p ON p.PostID = t.PostID LEFT JOIN cbbs_users u ON u.UserID = p.UserID
+	ORDER BY
+		CASE WHEN vField = 'Subtitle' AND vAsc = 1 THEN p.Subtitle END ASC,
+		CASE WHEN vField = 'Subtitle' AND vAsc = 0 THEN p.Subtitle END DESC,
+		CASE WHEN vField = 'Author' AND vAsc = 1 THEN t.AuthorName END ASC,
+		CASE WHEN vField = 'Author' AND vAsc = 0 THEN t.AuthorName END DESC,
+		CASE WHEN vField = 'Replies' AND vAsc = 1 THEN t.Replies END ASC,
+		CASE WHEN vField = 'Replies' AND vAsc = 0 THEN t.Replies END DESC,
+		CASE WHEN vField = 'LastReply' AND vAsc = 1 THEN t.LastReply END ASC,
+		CASE WHEN vField = 'LastReply' AND vAsc = 0 THEN t.LastReply END DESC,
+		p.PostID DESC
+	LIMIT vOffset, vSize;
+	DROP TEMPORARY TABLE IF EXISTS tmp_cbbs_topics;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_GroupUserList
+go
+/*
+--*Created procedure cbbs_GroupUserList
+*/
+CREATE PROCEDURE cbbs_GroupUserList(IN CBBSID INT)
+BEGIN
+	SELECT u.UserID AS UserId, u.Username
+	FROM cbbs_forums f JOIN cbbs_groupsecurity s ON s.GroupId = f.GroupId JOIN cbbs_users u ON u.UserID = s.UserId
+	WHERE f.CBBSID = CBBSID ORDER BY u.Username;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_TopicDetails
+go
+/*
+--*Created procedure cbbs_TopicDetails
+*/
+CREATE PROCEDURE cbbs_TopicDetails(IN TID INT, IN UserID INT, OUT Subscribed TINYINT(1))
+BEGIN
+	SET Subscribed = EXISTS (SELECT 1 FROM cbbs_subscriptions s WHERE s.TID = TID AND s.UserID = UserID);
+	SELECT p.PostID, p.Posted, p.Title, p.Subtitle, p.Author, p.AuthorEmail, p.IsAnonymous, p.Body,
+		(SELECT GROUP_CONCAT(a.Name ORDER BY a.AttachmentId SEPARATOR '*') FROM cbbs_attachments a WHERE a.Ref = p.FileRef),
+		(SELECT GROUP_CONCAT(IFNULL(a.Size, '0') ORDER BY a.AttachmentId SEPARATOR '*') FROM cbbs_attachments a WHERE a.Ref = p.FileRef),
+		p.FileRef, p.UserID, u.Username
+	FROM cbbs_posts p LEFT JOIN cbbs_users u ON u.UserID = p.UserID
+	WHERE p.PostID = TID;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_Replies
+go
+/*
+--*Created procedure cbbs_Replies
+*/
+CREATE PROCEDURE cbbs_Replies(IN TID INT, IN `DESC` TINYINT(1), OUT Replies INT)
+BEGIN
+	DROP TEMPORARY TABLE IF EXISTS tmp_cbbs_replies;
+	CREATE TEMPORARY TABLE tmp_cbbs_replies (PostID INT PRIMARY KEY, Depth INT NOT NULL, SortPath VARCHAR(2200) NOT NULL);
+	INSERT INTO tmp_cbbs_replies (PostID, Depth, SortPath)
+	WITH RECURSIVE thread (PostID, Depth, SortPath) AS (
+		SELECT r.PostID, 0, CAST(LPAD(IF(`DESC` = 1, 2147483647 - r.PostID, r.PostID), 11, '0') AS CHAR(2200))
+		FROM cbbs_posts r
+		WHERE r.ParentID = TID AND NOT EXISTS (SELECT 1 FROM cbbs_posts x WHERE x.PostID = r.ReplyParentId AND x.ParentID = TID)
+		UNION ALL
+		SELECT r.PostID, t.Depth + 1, CONCAT(t.SortPath, LPAD(IF(`DESC` = 1, 2147483647 - r.PostID, r.PostID), 11, '0'))
+		FROM thread t JOIN cbbs_posts r ON r.ReplyParentId = t.PostID AND r.ParentID = TID
+		WHERE t.Depth < 190
+	)
+	SELECT thread.PostID, thread.Depth, thread.SortPath FROM thread;
+	SET Replies = cbbs_fnTopicReplies(TID);
+	SELECT p.PostID, p.ParentID AS ParentId, t.Depth, IFNULL(p.Title, '') AS Title, IFNULL(p.Subtitle, '') AS Subtitle,
+		p.FileRef,
+		(SELECT GROUP_CONCAT(a.Name ORDER BY a.AttachmentId SEPARATOR '*') FROM cbbs_attachments a WHERE a.Ref = p.FileRef) AS Attachments,
+		(SELECT GROUP_CONCAT(IFNULL(a.Size, '0') ORDER BY a.AttachmentId SEPARATOR '*') FROM cbbs_attachments a WHERE a.Ref = p.FileRef) AS AttachmentsSizes,
+		p.Author, p.AuthorEmail, p.IsAnonymous, p.Posted, u.Username AS AuthenticatedAuthor, p.UserID,
+		IFNULL(p.Body, '') AS Body, p.ReplyParentId
+	FROM tmp_cbbs_replies t JOIN cbbs_posts p ON p.PostID = t.PostID LEFT JOIN cbbs_users u ON u.UserID = p.UserID
+	ORDER BY t.SortPath;
+	DROP TEMPORARY TABLE IF EXISTS tmp_cbbs_replies;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_SubscribeToTopic
+go
+/*
+--*Created procedure cbbs_SubscribeToTopic
+*/
+CREATE PROCEDURE cbbs_SubscribeToTopic(IN TID INT, IN UserID INT)
+BEGIN
+	IF EXISTS (SELECT 1 FROM cbbs_subscriptions s WHERE s.TID = TID AND s.UserID = UserID) THEN
+		DELETE FROM cbbs_subscriptions WHERE cbbs_subscriptions.TID = TID AND cbbs_subscriptions.UserID = UserID;
+	ELSEIF IFNULL(UserID, 0) <> 0 THEN
+		INSERT INTO cbbs_subscriptions (TID, UserID) VALUES (TID, UserID);
+	END IF;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_DeleteTopic
+go
+/*
+--*Created procedure cbbs_DeleteTopic
+*/
+CREATE PROCEDURE cbbs_DeleteTopic(IN TID INT)
+BEGIN
+	DECLARE vParent INT;
+	DECLARE vReplyParent INT;
+	SELECT p.ParentID, p.ReplyParentId INTO vParent, vReplyParent FROM cbbs_posts p WHERE p.PostID = TID;
+	IF vParent = 0 THEN
+		DELETE a FROM cbbs_attachments a JOIN cbbs_posts p ON p.FileRef = a.Ref WHERE p.PostID = TID OR p.ParentID = TID;
+		DELETE FROM cbbs_subscriptions WHERE cbbs_subscriptions.TID = TID;
+		DELETE FROM cbbs_posts WHERE cbbs_posts.PostID = TID OR cbbs_posts.ParentID = TID;
+	ELSEIF vParent IS NOT NULL THEN
+		UPDATE cbbs_posts p SET p.ReplyParentId = vReplyParent WHERE p.ReplyParentId = TID AND p.ParentID = vParent;
+		DELETE a FROM cbbs_attachments a JOIN cbbs_posts p ON p.FileRef = a.Ref WHERE p.PostID = TID;
+		DELETE FROM cbbs_posts WHERE cbbs_posts.PostID = TID;
+	END IF;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_MoveTopic
+go
+/*
+--*Created procedure cbbs_MoveTopic
+*/
+CREATE PROCEDURE cbbs_MoveTopic(IN TID INT, IN NewBBSId INT)
+BEGIN
+	UPDATE cbbs_posts p SET p.CBBSID = NewBBSId WHERE p.PostID = TID OR p.ParentID = TID;
+END
+go
 DROP PROCEDURE IF EXISTS cbbs_AddPost
 go
 /*
@@ -324,3 +486,199 @@ END
 go
 -- == section: admin forums, groups, security, users ==
 -- == section: admin events, referrers, resources, group members ==
+DROP PROCEDURE IF EXISTS cbbs_AddEvent
+go
+/*
+--*Created procedure cbbs_AddEvent
+*/
+CREATE PROCEDURE cbbs_AddEvent(IN EventCatId INT, IN Title VARCHAR(400), IN Description LONGTEXT, IN Location VARCHAR(200),
+	IN OnDateTime DATETIME, IN ContactName VARCHAR(200), IN ContactEmail VARCHAR(200), IN ContactPhone VARCHAR(200))
+BEGIN
+	INSERT INTO cbbs_events (EventCatId, Title, Description, Location, OnDateTime, ContactName, ContactEmail, ContactPhone)
+	VALUES (IFNULL(EventCatId, 0), Title, Description, Location, OnDateTime, ContactName, ContactEmail, ContactPhone);
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_UpdateEvent
+go
+/*
+--*Created procedure cbbs_UpdateEvent
+*/
+CREATE PROCEDURE cbbs_UpdateEvent(IN EventId INT, IN EventCatId INT, IN Title VARCHAR(400), IN Description LONGTEXT,
+	IN Location VARCHAR(200), IN OnDateTime DATETIME, IN ContactName VARCHAR(200), IN ContactEmail VARCHAR(200),
+	IN ContactPhone VARCHAR(200))
+BEGIN
+	UPDATE cbbs_events e SET e.EventCatId = IFNULL(EventCatId, 0), e.Title = Title, e.Description = Description,
+		e.Location = Location, e.OnDateTime = OnDateTime, e.ContactName = ContactName, e.ContactEmail = ContactEmail,
+		e.ContactPhone = ContactPhone
+	WHERE e.EventId = EventId;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_DeleteEvent
+go
+/*
+--*Created procedure cbbs_DeleteEvent
+*/
+CREATE PROCEDURE cbbs_DeleteEvent(IN EventId INT)
+BEGIN
+	DELETE FROM cbbs_events WHERE cbbs_events.EventId = EventId;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_AddEventCategory
+go
+/*
+--*Created procedure cbbs_AddEventCategory
+*/
+CREATE PROCEDURE cbbs_AddEventCategory(IN Category VARCHAR(200))
+BEGIN
+	INSERT INTO cbbs_eventcategories (Category) VALUES (Category);
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_UpdateEventCategory
+go
+/*
+--*Created procedure cbbs_UpdateEventCategory
+*/
+CREATE PROCEDURE cbbs_UpdateEventCategory(IN EventCatId INT, IN Category VARCHAR(200))
+BEGIN
+	UPDATE cbbs_eventcategories c SET c.Category = Category WHERE c.EventCatId = EventCatId;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_DeleteEventCategory
+go
+/*
+--*Created procedure cbbs_DeleteEventCategory
+*/
+CREATE PROCEDURE cbbs_DeleteEventCategory(IN EventCatId INT)
+BEGIN
+	UPDATE cbbs_events e SET e.EventCatId = 0 WHERE e.EventCatId = EventCatId;
+	DELETE FROM cbbs_eventcategories WHERE cbbs_eventcategories.EventCatId = EventCatId;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_ReferrerList
+go
+/*
+--*Created procedure cbbs_ReferrerList
+*/
+CREATE PROCEDURE cbbs_ReferrerList()
+BEGIN
+	SELECT r.ReferrerId, r.Name, r.Website, r.ContactEmail, r.ContactTel,
+		(SELECT COUNT(*) FROM cbbs_users u WHERE u.ReferrerId = r.ReferrerId) AS Users
+	FROM cbbs_referrers r ORDER BY r.Name, r.ReferrerId;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_AddReferrer
+go
+/*
+--*Created procedure cbbs_AddReferrer
+*/
+CREATE PROCEDURE cbbs_AddReferrer(IN Name VARCHAR(200), IN Website VARCHAR(200), IN ContactEmail VARCHAR(200),
+	IN ContactTel VARCHAR(200))
+BEGIN
+	INSERT INTO cbbs_referrers (Name, Website, ContactEmail, ContactTel) VALUES (Name, Website, ContactEmail, ContactTel);
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_UpdateReferrer
+go
+/*
+--*Created procedure cbbs_UpdateReferrer
+*/
+CREATE PROCEDURE cbbs_UpdateReferrer(IN ReferrerId INT, IN Name VARCHAR(200), IN Website VARCHAR(200),
+	IN ContactEmail VARCHAR(200), IN ContactTel VARCHAR(200))
+BEGIN
+	UPDATE cbbs_referrers r SET r.Name = Name, r.Website = Website, r.ContactEmail = ContactEmail, r.ContactTel = ContactTel
+	WHERE r.ReferrerId = ReferrerId;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_DeleteReferrer
+go
+/*
+--*Created procedure cbbs_DeleteReferrer
+*/
+CREATE PROCEDURE cbbs_DeleteReferrer(IN ReferrerId INT)
+BEGIN
+	UPDATE cbbs_users u SET u.ReferrerId = NULL WHERE u.ReferrerId = ReferrerId;
+	DELETE FROM cbbs_referrers WHERE cbbs_referrers.ReferrerId = ReferrerId;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_ResourceList
+go
+/*
+--*Created procedure cbbs_ResourceList
+*/
+CREATE PROCEDURE cbbs_ResourceList(IN CBBSID INT, IN Page INT, IN PageSize INT, IN SearchCriteria VARCHAR(200),
+	IN OrderByField VARCHAR(25), IN OrderByDirection VARCHAR(4), OUT TotalRecs INT)
+BEGIN
+	DECLARE vSearch VARCHAR(400) DEFAULT REPLACE(IFNULL(SearchCriteria, ''), '''''', '''');
+	DECLARE vField VARCHAR(25) DEFAULT 'Added';
+	DECLARE vAsc TINYINT(1) DEFAULT IF(UPPER(IFNULL(OrderByDirection, '')) = 'ASC', 1, 0);
+	DECLARE vSize INT DEFAULT IF(IFNULL(PageSize, 0) < 1, 20, PageSize);
+	DECLARE vOffset INT DEFAULT (GREATEST(IFNULL(Page, 1), 1) - 1) * IF(IFNULL(PageSize, 0) < 1, 20, PageSize);
+	IF OrderByField IN ('Added', 'Title', 'Author', 'Name', 'Size') THEN
+		SET vField = OrderByField;
+	END IF;
+	SET vSearch = CONCAT('%', REPLACE(REPLACE(REPLACE(vSearch, '\\', '\\\\'), '%', '\\%'), '_', '\\_'), '%');
+	DROP TEMPORARY TABLE IF EXISTS tmp_cbbs_resources;
+	CREATE TEMPORARY TABLE tmp_cbbs_resources (AttachmentId INT PRIMARY KEY, PostID INT, AuthorName VARCHAR(100));
+	INSERT INTO tmp_cbbs_resources (AttachmentId, PostID, AuthorName)
+	SELECT a.AttachmentId, p.PostID, IFNULL(u.Username, p.Author)
+	FROM cbbs_attachments a JOIN cbbs_posts p ON p.FileRef = a.Ref LEFT JOIN cbbs_users u ON u.UserID = p.UserID
+	WHERE p.CBBSID = CBBSID AND a.IncludeInArchive = 1
+		AND (vSearch = '%%' OR a.Name LIKE vSearch OR a.Title LIKE vSearch OR a.Description LIKE vSearch
+			OR IFNULL(u.Username, p.Author) LIKE vSearch);
+	SET TotalRecs = (SELECT COUNT(*) FROM tmp_cbbs_resources);
+	SELECT a.Added, p.PostID AS PostId, p.ParentID AS ParentId, IFNULL(a.Title, '') AS Title,
+		IFNULL(a.Description, '') AS Description, IFNULL(t.AuthorName, '') AS Author, a.Ref, a.Name, IFNULL(a.Size, '0') AS Size
+	FROM tmp_cbbs_resources t JOIN cbbs_attachments a ON a.AttachmentId = t.AttachmentId JOIN cbbs_posts p ON p.PostID = t.PostID
+	ORDER BY
+		CASE WHEN vField = 'Added' AND vAsc = 1 THEN a.Added END ASC,
+		CASE WHEN vField = 'Added' AND vAsc = 0 THEN a.Added END DESC,
+		CASE WHEN vField = 'Title' AND vAsc = 1 THEN a.Title END ASC,
+		CASE WHEN vField = 'Title' AND vAsc = 0 THEN a.Title END DESC,
+		CASE WHEN vField = 'Author' AND vAsc = 1 THEN t.AuthorName END ASC,
+		CASE WHEN vField = 'Author' AND vAsc = 0 THEN t.AuthorName END DESC,
+		CASE WHEN vField = 'Name' AND vAsc = 1 THEN a.Name END ASC,
+		CASE WHEN vField = 'Name' AND vAsc = 0 THEN a.Name END DESC,
+		CASE WHEN vField = 'Size' AND vAsc = 1 THEN CAST(IFNULL(a.Size, '0') AS UNSIGNED) END ASC,
+		CASE WHEN vField = 'Size' AND vAsc = 0 THEN CAST(IFNULL(a.Size, '0') AS UNSIGNED) END DESC,
+		a.AttachmentId DESC
+	LIMIT vOffset, vSize;
+	DROP TEMPORARY TABLE IF EXISTS tmp_cbbs_resources;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_GroupMembersList
+go
+/*
+--*Created procedure cbbs_GroupMembersList
+*/
+CREATE PROCEDURE cbbs_GroupMembersList(IN CBBSID INT, IN Page INT, IN PageSize INT, IN SearchCriteria VARCHAR(200),
+	IN OrderByField VARCHAR(25), IN OrderByDirection VARCHAR(4), OUT TotalRecs INT)
+BEGIN
+	DECLARE vSearch VARCHAR(400) DEFAULT REPLACE(IFNULL(SearchCriteria, ''), '''''', '''');
+	DECLARE vField VARCHAR(25) DEFAULT 'Username';
+	DECLARE vAsc TINYINT(1) DEFAULT IF(UPPER(IFNULL(OrderByDirection, '')) = 'ASC', 1, 0);
+	DECLARE vSize INT DEFAULT IF(IFNULL(PageSize, 0) < 1, 20, PageSize);
+	DECLARE vOffset INT DEFAULT (GREATEST(IFNULL(Page, 1), 1) - 1) * IF(IFNULL(PageSize, 0) < 1, 20, PageSize);
+	DECLARE vGroupId INT;
+	IF OrderByField IN ('Username', 'Name', 'Email') THEN
+		SET vField = OrderByField;
+	END IF;
+	SET vGroupId = (SELECT f.GroupId FROM cbbs_forums f WHERE f.CBBSID = CBBSID);
+	SET vSearch = CONCAT('%', REPLACE(REPLACE(REPLACE(vSearch, '\\', '\\\\'), '%', '\\%'), '_', '\\_'), '%');
+	SET TotalRecs = (SELECT COUNT(*) FROM cbbs_groupsecurity s JOIN cbbs_users u ON u.UserID = s.UserId
+		WHERE s.GroupId = vGroupId
+			AND (vSearch = '%%' OR u.Username LIKE vSearch OR u.Name LIKE vSearch OR u.Email LIKE vSearch));
+	SELECT u.UserID AS UserId, u.Username, IFNULL(u.Name, '') AS Name, IFNULL(u.Email, '') AS Email
+	FROM cbbs_groupsecurity s JOIN cbbs_users u ON u.UserID = s.UserId
+	WHERE s.GroupId = vGroupId
+		AND (vSearch = '%%' OR u.Username LIKE vSearch OR u.Name LIKE vSearch OR u.Email LIKE vSearch)
+	ORDER BY
+		CASE WHEN vField = 'Username' AND vAsc = 1 THEN u.Username END ASC,
+		CASE WHEN vField = 'Username' AND vAsc = 0 THEN u.Username END DESC,
+		CASE WHEN vField = 'Name' AND vAsc = 1 THEN u.Name END ASC,
+		CASE WHEN vField = 'Name' AND vAsc = 0 THEN u.Name END DESC,
+		CASE WHEN vField = 'Email' AND vAsc = 1 THEN u.Email END ASC,
+		CASE WHEN vField = 'Email' AND vAsc = 0 THEN u.Email END DESC,
+		u.UserID
+	LIMIT vOffset, vSize;
+END
+go
