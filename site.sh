@@ -32,7 +32,7 @@ wait_port() {
 start() {
   install_packages
   (cd src && dotnet build -nologo -v q)
-  mkdir -p "$RUN/logs" "$RUN/mail" "$RUN/nginx"
+  mkdir -p "$RUN/logs" "$RUN/mail"/{tmp,new,cur} "$RUN/nginx"
   if [ ! -d "$RUN/db/mysql" ]; then
     mariadb-install-db --datadir="$RUN/db" --user=root --auth-root-authentication-method=normal > "$RUN/logs/mariadb-install.log"
   fi

@@ -109,7 +109,7 @@ namespace IxveTix
 				itemSubtitle = ((string)DataBinder.Eval(item, "DataItem.Subtitle")).Trim();
 			}
 			itemTitle = EncodeHtml(itemTitle);
-			itemSubtitle = EncodeHtml(stringTools.FilterData(itemSubtitle, this.ForumDetails.Obscenities, '*'));
+			itemSubtitle = stringTools.FilterData(itemSubtitle, this.ForumDetails.Obscenities, '*');
 			string itemFileRef = "";
 			if (DataBinder.Eval(item, "DataItem.FileRef") != DBNull.Value)
 			{

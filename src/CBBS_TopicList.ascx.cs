@@ -193,7 +193,7 @@ namespace IxveTix
 					//If the session has the variable and the url param memory is true, 
 					//then load the variable from the session object.
 
-					if(Session["TopicListFilter"]!=null && Request.Params["memory"].ToUpper()=="TRUE")
+					if(Session["TopicListFilter"]!=null && Request.Params["memory"].ToUpper()=="TRUE" && ((CBBS_Components_TopicListFilter)Session["TopicListFilter"]).CBBSID == CBBS_TopicFilter.CBBSID)
 					{
 						CBBS_TopicFilter		= (CBBS_Components_TopicListFilter)Session["TopicListFilter"];
 						PageControl.Filter		= CBBS_TopicFilter;
@@ -263,7 +263,7 @@ namespace IxveTix
 		{
 			//If user clears using the drop down list, store the selected index
 			CBBS_TopicFilter.LastReplyInSelectedIndex = ddlLastReply.SelectedIndex;
-			CBBS_TopicFilter.LastReplyIn	= Int32.Parse(ddlLastReply.Items[ddlLastReply.SelectedIndex].Value);
+			CBBS_TopicFilter.LastReplyIn	= Int32.Parse(ddlLastReply.Items[ddlLastReply.SelectedIndex].Value); CBBS_TopicFilter.Page = 1;
 		}
 
 		private void lnkbtnLastReply_Click(object sender, System.EventArgs e)
@@ -358,7 +358,7 @@ namespace IxveTix
 		private void ddlGroupMembers_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			CBBS_TopicFilter.UserId = Int32.Parse(ddlGroupMembers.Items[ddlGroupMembers.SelectedIndex].Value);
-			CBBS_TopicFilter.Username = ddlGroupMembers.SelectedItem.Text;			
+			CBBS_TopicFilter.Username = ddlGroupMembers.SelectedItem.Text; CBBS_TopicFilter.Page = 1;			
 		}
 	}
 }

@@ -89,5 +89,5 @@ function selectAllForDelete() {
 	var all = elementEndingWith(document, 'input', 'chkDeleteAll');
 	var boxes = document.getElementsByTagName('input');
 	for (var i = 0; i < boxes.length; i++)
-		if (boxes[i].id && /chkDelete$/.test(boxes[i].id)) boxes[i].checked = all.checked;
+		if (/chkDelete$/.test(boxes[i].name)) boxes[i].checked = all.checked;
 }

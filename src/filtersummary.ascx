@@ -1,0 +1,3 @@
+<%@ Control Language="C#" Inherits="IxveTix.__filtersummary" AutoEventWireup="false" %>
+<p><asp:Label ID="lblShowing" runat="server" EnableViewState="false" /><asp:PlaceHolder ID="plcFilterSummary" runat="server"><asp:Label ID="lblAttachments" runat="server" EnableViewState="false" /><asp:Label ID="lblPosted" runat="server" EnableViewState="false" /><asp:Label ID="lblLastReply" runat="server" EnableViewState="false" /><asp:Label ID="lblSearchCriteria" runat="server" EnableViewState="false" /><asp:Label ID="lblSection" runat="server" EnableViewState="false" /><asp:Label ID="lblPostedBy" runat="server" EnableViewState="false" /></asp:PlaceHolder>
+<asp:LinkButton ID="lnkbtnClearFilter" runat="server" CausesValidation="false" /></p>
