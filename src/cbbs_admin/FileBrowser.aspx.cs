@@ -416,7 +416,7 @@ namespace IxveTix.cbbs_admin{
 
 				if(cb.Checked)
 				{
-					filesForDelete.Add(Request.Form["fileName" + i]);										
+					filesForDelete.Add(Request.Form["fileName" + (dgFileList.CurrentPageIndex * dgFileList.PageSize + i)]);										
 				}
 			}
 		}
