@@ -358,6 +358,10 @@ namespace RalroNia.cbbs_dbscript
 			pnlResults.Visible = true;
 			pnlSummary.Visible = false;
 			txtResults.Text = "";
+			// Password boxes lose their text once hidden: take the copies kept in ViewState
+			txtSaPassword.Text = (string)ViewState["SaPassword"];
+			txtNewDatabasePassword.Text = (string)ViewState["NewDatabasePassword"];
+			txtInstallPassword.Text = (string)ViewState["InstallPassword"];
 			bool inst_error = false;
 			bool retval = true;
 
@@ -538,6 +542,7 @@ namespace RalroNia.cbbs_dbscript
 		{
 			pnlFinished.Visible = true;
 			pnlResults.Visible = false;
+			txtInstallPassword.Text = (string)ViewState["InstallPassword"];
 			txtConnectionString.Text = string.Format("data source={0};initial catalog={1};user id={2};password={3};persist security info=True;packet size=4096", txtSqlServer.Text, txtInstallDatabase.Text, txtInstallUsername.Text, txtInstallPassword.Text);
 		}
 
