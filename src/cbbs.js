@@ -89,5 +89,19 @@ function selectAllForDelete() {
 	var all = elementEndingWith(document, 'input', 'chkDeleteAll');
 	var boxes = document.getElementsByTagName('input');
 	for (var i = 0; i < boxes.length; i++)
-		if (/chkDelete$/.test(boxes[i].name)) boxes[i].checked = all.checked;
+		if (/chkDelete$|^delete$/.test(boxes[i].name)) boxes[i].checked = all.checked;
+}
+function confirmDeleteGroup(title) {
+	return confirm('Delete the group "' + title + '"?');
+}
+function confirmDeleteForum(title) {
+	return confirm('Delete the forum "' + title + '" and all its posts?');
+}
+// Group security: the user picker popup, and its pick sent back to the opener.
+function openUserSelection(groupId, groupName) {
+	popupwindow('selectuser', 'selectuser.aspx?gid=' + groupId + '&groupname=' + groupName, '700', '500');
+}
+function addUser(userId, groupId, groupName) {
+	window.opener.location = 'security.aspx?gid=' + groupId + '&groupname=' + groupName + '&adduser=' + userId;
+	window.close();
 }

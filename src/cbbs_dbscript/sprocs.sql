@@ -485,6 +485,337 @@ BEGIN
 END
 go
 -- == section: admin forums, groups, security, users ==
+DROP PROCEDURE IF EXISTS cbbs_GroupList
+go
+/*
+--*Created procedure cbbs_GroupList
+*/
+CREATE PROCEDURE cbbs_GroupList()
+BEGIN
+	SELECT g.GroupId, g.Title FROM cbbs_groups g ORDER BY g.OrderId, g.GroupId;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_AddNewGroup
+go
+/*
+--*Created procedure cbbs_AddNewGroup
+*/
+CREATE PROCEDURE cbbs_AddNewGroup(IN Title VARCHAR(200))
+BEGIN
+	INSERT INTO cbbs_groups (Title, OrderId) SELECT Title, IFNULL(MAX(g.OrderId), 0) + 1 FROM cbbs_groups g;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_UpdateGroup
+go
+/*
+--*Created procedure cbbs_UpdateGroup
+*/
+CREATE PROCEDURE cbbs_UpdateGroup(IN GroupId INT, IN Title VARCHAR(200))
+BEGIN
+	UPDATE cbbs_groups g SET g.Title = Title WHERE g.GroupId = GroupId;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_GroupDetails
+go
+/*
+--*Created procedure cbbs_GroupDetails
+*/
+CREATE PROCEDURE cbbs_GroupDetails(IN GroupId INT)
+BEGIN
+	SELECT g.GroupId, g.Title FROM cbbs_groups g WHERE g.GroupId = GroupId;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_AddNewForum
+go
+/*
+--*Created procedure cbbs_AddNewForum
+*/
+CREATE PROCEDURE cbbs_AddNewForum(IN GroupId INT, IN Title VARCHAR(600), IN Description LONGTEXT, IN Header LONGTEXT,
+	IN Rules LONGTEXT, IN Obscenities VARCHAR(4000), IN ItemsPerPage SMALLINT, IN AllowAnonymous TINYINT(1),
+	IN FixedTopics TINYINT(1), IN ProperCaseNames TINYINT(1), IN MessageFormatting TINYINT(1), IN ModTopics TINYINT(1),
+	IN ModReplies TINYINT(1), IN Attachments TINYINT UNSIGNED, IN FileExtensions VARCHAR(1000), IN FileMaxSize VARCHAR(100),
+	IN Threaded TINYINT(1), IN NotifyAddresses VARCHAR(300), IN SecurityLevel INT, OUT CBBSID INT)
+BEGIN
+	INSERT INTO cbbs_forums (GroupId, OrderId, Title, Description, Header, Rules, Obscenities, ItemsPerPage, AllowAnonymous,
+		FixedTopics, ProperCaseNames, MessageFormatting, ModTopics, ModReplies, Attachments, FileExtensions, FileMaxSize,
+		Threaded, NotifyAddresses, SecurityLevel)
+	SELECT GroupId, IFNULL(MAX(f.OrderId), 0) + 1, Title, Description, Header, Rules, Obscenities, ItemsPerPage, AllowAnonymous,
+		FixedTopics, ProperCaseNames, MessageFormatting, ModTopics, ModReplies, Attachments, FileExtensions, FileMaxSize,
+		Threaded, NotifyAddresses, SecurityLevel
+	FROM cbbs_forums f WHERE f.GroupId = GroupId;
+	SET CBBSID = LAST_INSERT_ID();
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_UpdateForum
+go
+/*
+--*Created procedure cbbs_UpdateForum
+*/
+CREATE PROCEDURE cbbs_UpdateForum(IN CBBSID INT, IN GroupId INT, IN Title VARCHAR(600), IN Description LONGTEXT,
+	IN Header LONGTEXT, IN Rules LONGTEXT, IN Obscenities VARCHAR(4000), IN ItemsPerPage SMALLINT, IN AllowAnonymous TINYINT(1),
+	IN FixedTopics TINYINT(1), IN ProperCaseNames TINYINT(1), IN MessageFormatting TINYINT(1), IN ModTopics TINYINT(1),
+	IN ModReplies TINYINT(1), IN Attachments TINYINT UNSIGNED, IN FileExtensions VARCHAR(1000), IN FileMaxSize VARCHAR(100),
+	IN Threaded TINYINT(1), IN NotifyAddresses VARCHAR(300), IN SecurityLevel TINYINT UNSIGNED)
+BEGIN
+	DECLARE vOrder INT;
+	IF (SELECT f.GroupId FROM cbbs_forums f WHERE f.CBBSID = CBBSID) <> GroupId THEN
+		SET vOrder = (SELECT IFNULL(MAX(f.OrderId), 0) + 1 FROM cbbs_forums f WHERE f.GroupId = GroupId);
+		UPDATE cbbs_forums f SET f.OrderId = vOrder WHERE f.CBBSID = CBBSID;
+	END IF;
+	UPDATE cbbs_forums f SET f.GroupId = GroupId, f.Title = Title, f.Description = Description, f.Header = Header,
+		f.Rules = Rules, f.Obscenities = Obscenities, f.ItemsPerPage = ItemsPerPage, f.AllowAnonymous = AllowAnonymous,
+		f.FixedTopics = FixedTopics, f.ProperCaseNames = ProperCaseNames, f.MessageFormatting = MessageFormatting,
+		f.ModTopics = ModTopics, f.ModReplies = ModReplies, f.Attachments = Attachments, f.FileExtensions = FileExtensions,
+		f.FileMaxSize = FileMaxSize, f.Threaded = Threaded, f.NotifyAddresses = NotifyAddresses, f.SecurityLevel = SecurityLevel
+	WHERE f.CBBSID = CBBSID;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_AddNewSection
+go
+/*
+--*Created procedure cbbs_AddNewSection
+*/
+CREATE PROCEDURE cbbs_AddNewSection(IN CBBSID INT, IN SectionTitle VARCHAR(100))
+BEGIN
+	INSERT INTO cbbs_sections (CBBSID, SectionTitle) VALUES (CBBSID, SectionTitle);
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_DelForumSections
+go
+/*
+--*Created procedure cbbs_DelForumSections
+*/
+CREATE PROCEDURE cbbs_DelForumSections(IN CBBSID INT)
+BEGIN
+	DELETE FROM cbbs_sections WHERE cbbs_sections.CBBSID = CBBSID;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_DeleteForum
+go
+/*
+--*Created procedure cbbs_DeleteForum
+*/
+CREATE PROCEDURE cbbs_DeleteForum(IN CBBSID INT)
+BEGIN
+	DELETE FROM cbbs_subscriptions WHERE cbbs_subscriptions.TID IN (SELECT p.PostID FROM cbbs_posts p WHERE p.CBBSID = CBBSID);
+	DELETE FROM cbbs_attachments WHERE cbbs_attachments.Ref IN (SELECT p.FileRef FROM cbbs_posts p WHERE p.CBBSID = CBBSID);
+	DELETE FROM cbbs_posts WHERE cbbs_posts.CBBSID = CBBSID;
+	DELETE FROM cbbs_sections WHERE cbbs_sections.CBBSID = CBBSID;
+	DELETE FROM cbbs_forums WHERE cbbs_forums.CBBSID = CBBSID;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_DeleteGroup
+go
+/*
+--*Created procedure cbbs_DeleteGroup
+*/
+CREATE PROCEDURE cbbs_DeleteGroup(IN GroupId INT)
+BEGIN
+	IF NOT EXISTS (SELECT 1 FROM cbbs_forums f WHERE f.GroupId = GroupId) THEN
+		DELETE FROM cbbs_groupsecurity WHERE cbbs_groupsecurity.GroupId = GroupId;
+		DELETE FROM cbbs_groups WHERE cbbs_groups.GroupId = GroupId;
+	END IF;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_MoveGroup
+go
+/*
+--*Created procedure cbbs_MoveGroup
+*/
+CREATE PROCEDURE cbbs_MoveGroup(IN GroupId INT, IN Step INT)
+BEGIN
+	DECLARE vOrder INT;
+	DECLARE vOther INT;
+	SET @cbbs_n = 0;
+	UPDATE cbbs_groups g SET g.OrderId = (@cbbs_n := @cbbs_n + 1) ORDER BY g.OrderId, g.GroupId;
+	SET vOrder = (SELECT g.OrderId FROM cbbs_groups g WHERE g.GroupId = GroupId);
+	SET vOther = (SELECT g.GroupId FROM cbbs_groups g WHERE g.OrderId = vOrder + Step);
+	IF vOther IS NOT NULL THEN
+		UPDATE cbbs_groups g SET g.OrderId = vOrder WHERE g.GroupId = vOther;
+		UPDATE cbbs_groups g SET g.OrderId = vOrder + Step WHERE g.GroupId = GroupId;
+	END IF;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_ReorderGroupUp
+go
+/*
+--*Created procedure cbbs_ReorderGroupUp
+*/
+CREATE PROCEDURE cbbs_ReorderGroupUp(IN GroupId INT)
+BEGIN
+	CALL cbbs_MoveGroup(GroupId, -1);
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_ReorderGroupDown
+go
+/*
+--*Created procedure cbbs_ReorderGroupDown
+*/
+CREATE PROCEDURE cbbs_ReorderGroupDown(IN GroupId INT)
+BEGIN
+	CALL cbbs_MoveGroup(GroupId, 1);
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_MoveForum
+go
+/*
+--*Created procedure cbbs_MoveForum
+*/
+CREATE PROCEDURE cbbs_MoveForum(IN CBBSID INT, IN Step INT)
+BEGIN
+	DECLARE vGroupId INT;
+	DECLARE vOrder INT;
+	DECLARE vOther INT;
+	SET vGroupId = (SELECT f.GroupId FROM cbbs_forums f WHERE f.CBBSID = CBBSID);
+	SET @cbbs_n = 0;
+	UPDATE cbbs_forums f SET f.OrderId = (@cbbs_n := @cbbs_n + 1) WHERE f.GroupId = vGroupId ORDER BY f.OrderId, f.CBBSID;
+	SET vOrder = (SELECT f.OrderId FROM cbbs_forums f WHERE f.CBBSID = CBBSID);
+	SET vOther = (SELECT f.CBBSID FROM cbbs_forums f WHERE f.GroupId = vGroupId AND f.OrderId = vOrder + Step);
+	IF vOther IS NOT NULL THEN
+		UPDATE cbbs_forums f SET f.OrderId = vOrder WHERE f.CBBSID = vOther;
+		UPDATE cbbs_forums f SET f.OrderId = vOrder + Step WHERE f.CBBSID = CBBSID;
+	END IF;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_ReorderForumUp
+go
+/*
+--*Created procedure cbbs_ReorderForumUp
+*/
+CREATE PROCEDURE cbbs_ReorderForumUp(IN CBBSID INT)
+BEGIN
+	CALL cbbs_MoveForum(CBBSID, -1);
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_ReorderForumDown
+go
+/*
+--*Created procedure cbbs_ReorderForumDown
+*/
+CREATE PROCEDURE cbbs_ReorderForumDown(IN CBBSID INT)
+BEGIN
+	CALL cbbs_MoveForum(CBBSID, 1);
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_GroupSecurityList
+go
+/*
+--*Created procedure cbbs_GroupSecurityList
+*/
+CREATE PROCEDURE cbbs_GroupSecurityList(IN GroupId INT, IN Username VARCHAR(40))
+BEGIN
+	DECLARE vSearch VARCHAR(100) DEFAULT REPLACE(IFNULL(Username, ''), '''''', '''');
+	SET vSearch = CONCAT('%', REPLACE(REPLACE(REPLACE(vSearch, '\\', '\\\\'), '%', '\\%'), '_', '\\_'), '%');
+	SELECT s.SecurityId, s.UserId, u.Username, IFNULL(u.Name, '') AS Name, s.ViewForum, s.PostTopic, s.PostReply,
+		s.Upload, s.AddResource
+	FROM cbbs_groupsecurity s JOIN cbbs_users u ON u.UserID = s.UserId
+	WHERE s.GroupId = GroupId AND u.Username LIKE vSearch
+	ORDER BY u.Username;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_AddUserToGroup
+go
+/*
+--*Created procedure cbbs_AddUserToGroup
+*/
+CREATE PROCEDURE cbbs_AddUserToGroup(IN UserId INT, IN GroupId INT, OUT Username VARCHAR(40))
+BEGIN
+	SET Username = (SELECT u.Username FROM cbbs_users u WHERE u.UserID = UserId);
+	IF Username IS NOT NULL AND EXISTS (SELECT 1 FROM cbbs_groups g WHERE g.GroupId = GroupId) THEN
+		INSERT IGNORE INTO cbbs_groupsecurity (GroupId, UserId) VALUES (GroupId, UserId);
+	END IF;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_UpdateSecurity
+go
+/*
+--*Created procedure cbbs_UpdateSecurity
+*/
+CREATE PROCEDURE cbbs_UpdateSecurity(IN SecurityId INT, IN `Right` VARCHAR(20))
+BEGIN
+	UPDATE cbbs_groupsecurity s SET
+		s.ViewForum = IF(`Right` = 'ViewForum', 1 - s.ViewForum, s.ViewForum),
+		s.PostTopic = IF(`Right` = 'PostTopic', 1 - s.PostTopic, s.PostTopic),
+		s.PostReply = IF(`Right` = 'PostReply', 1 - s.PostReply, s.PostReply),
+		s.Upload = IF(`Right` = 'Upload', 1 - s.Upload, s.Upload),
+		s.AddResource = IF(`Right` = 'AddResource', 1 - s.AddResource, s.AddResource)
+	WHERE s.SecurityId = SecurityId;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_DeleteGroupSecurity
+go
+/*
+--*Created procedure cbbs_DeleteGroupSecurity
+*/
+CREATE PROCEDURE cbbs_DeleteGroupSecurity(IN SecurityId INT)
+BEGIN
+	DELETE FROM cbbs_groupsecurity WHERE cbbs_groupsecurity.SecurityId = SecurityId;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_UserList
+go
+/*
+--*Created procedure cbbs_UserList
+*/
+CREATE PROCEDURE cbbs_UserList(IN Page INT, IN PageSize INT, IN SearchCriteria VARCHAR(200), IN OrderByField VARCHAR(25),
+	IN OrderByDirection VARCHAR(4), IN AdminOnly TINYINT(1), OUT TotalRecs INT)
+BEGIN
+	DECLARE vSearch VARCHAR(400) DEFAULT REPLACE(IFNULL(SearchCriteria, ''), '''''', '''');
+	DECLARE vField VARCHAR(25) DEFAULT 'CreatedDate';
+	DECLARE vAsc TINYINT(1) DEFAULT IF(UPPER(IFNULL(OrderByDirection, '')) = 'ASC', 1, 0);
+	DECLARE vSize INT DEFAULT IF(IFNULL(PageSize, 0) < 1, 20, PageSize);
+	DECLARE vOffset INT DEFAULT (GREATEST(IFNULL(Page, 1), 1) - 1) * IF(IFNULL(PageSize, 0) < 1, 20, PageSize);
+	DECLARE vAdminOnly TINYINT(1) DEFAULT IFNULL(AdminOnly, 0);
+	IF OrderByField IN ('Username', 'Name', 'Email', 'Posts', 'CreatedDate') THEN
+		SET vField = OrderByField;
+	END IF;
+	SET vSearch = CONCAT('%', REPLACE(REPLACE(REPLACE(vSearch, '\\', '\\\\'), '%', '\\%'), '_', '\\_'), '%');
+	SET TotalRecs = (SELECT COUNT(*) FROM cbbs_users u WHERE (vAdminOnly = 0 OR u.IsAdmin = 1)
+		AND (u.Username LIKE vSearch OR IFNULL(u.Name, '') LIKE vSearch OR IFNULL(u.Email, '') LIKE vSearch));
+	SELECT u.UserID, u.Username, IFNULL(u.Name, '') AS Name, IFNULL(u.Email, '') AS Email,
+		cbbs_fnUserPosts(u.UserID) AS Posts, u.CreatedDate, u.IsAdmin
+	FROM cbbs_users u
+	WHERE (vAdminOnly = 0 OR u.IsAdmin = 1)
+		AND (u.Username LIKE vSearch OR IFNULL(u.Name, '') LIKE vSearch OR IFNULL(u.Email, '') LIKE vSearch)
+	ORDER BY
+		CASE WHEN vField = 'Username' AND vAsc = 1 THEN u.Username END ASC,
+		CASE WHEN vField = 'Username' AND vAsc = 0 THEN u.Username END DESC,
+		CASE WHEN vField = 'Name' AND vAsc = 1 THEN u.Name END ASC,
+		CASE WHEN vField = 'Name' AND vAsc = 0 THEN u.Name END DESC,
+		CASE WHEN vField = 'Email' AND vAsc = 1 THEN u.Email END ASC,
+		CASE WHEN vField = 'Email' AND vAsc = 0 THEN u.Email END DESC,
+		CASE WHEN vField = 'Posts' AND vAsc = 1 THEN cbbs_fnUserPosts(u.UserID) END ASC,
+		CASE WHEN vField = 'Posts' AND vAsc = 0 THEN cbbs_fnUserPosts(u.UserID) END DESC,
+		CASE WHEN vField = 'CreatedDate' AND vAsc = 1 THEN u.CreatedDate END ASC,
+		CASE WHEN vField = 'CreatedDate' AND vAsc = 0 THEN u.CreatedDate END DESC,
+		IF(vAsc = 1, u.UserID, -u.UserID)
+	LIMIT vOffset, vSize;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_DeleteUser
+go
+/*
+--*Created procedure cbbs_DeleteUser
+*/
+CREATE PROCEDURE cbbs_DeleteUser(IN UserID INT)
+BEGIN
+	DELETE FROM cbbs_groupsecurity WHERE cbbs_groupsecurity.UserId = UserID;
+	DELETE FROM cbbs_subscriptions WHERE cbbs_subscriptions.UserID = UserID;
+	DELETE FROM cbbs_users WHERE cbbs_users.UserID = UserID;
+END
+go
+DROP PROCEDURE IF EXISTS cbbs_MailingUsers
+go
+/*
+--*Created procedure cbbs_MailingUsers
+*/
+CREATE PROCEDURE cbbs_MailingUsers(IN UserTypes TINYINT UNSIGNED)
+BEGIN
+	SELECT DISTINCT u.Email FROM cbbs_users u
+	WHERE IFNULL(u.Email, '') <> ''
+		AND ((UserTypes = 1 AND u.MailingList = 1) OR UserTypes = 2 OR (UserTypes = 3 AND u.IsAdmin = 1));
+END
+go
 -- == section: admin events, referrers, resources, group members ==
 DROP PROCEDURE IF EXISTS cbbs_AddEvent
 go
