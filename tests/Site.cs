@@ -159,7 +159,7 @@ namespace IxveTix.Tests
 
 		Browser Submit(Dictionary<string, string> values)
 		{
-			string data = string.Join("&", values.Select(kv => Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value)));
+			string data = string.Join("&", values.Select(kv => WebUtility.UrlEncode(kv.Key) + "=" + WebUtility.UrlEncode(kv.Value)));
 			return Send("POST", FormAction(), Encoding.UTF8.GetBytes(data), "application/x-www-form-urlencoded");
 		}
 
@@ -200,6 +200,7 @@ namespace IxveTix.Tests
 		{
 			if (id.StartsWith("__")) return id;
 			var m = Regex.Match(Html, "name=\"([^\"]*[$:_])?" + Regex.Escape(id) + "\"");
+			if (!m.Success) m = Regex.Match(Html, "__doPostBack\\((?:'|&#39;)([^'&]*[$:_])?" + Regex.Escape(id) + "(?:'|&#39;)");
 			return m.Success ? m.Groups[1].Value + id : id;
 		}
 
@@ -231,7 +232,8 @@ namespace IxveTix.Tests
 			foreach (Match m in Regex.Matches(Html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
 			{
 				var options = Regex.Matches(m.Groups[2].Value, "<option([^>]*)>", RegexOptions.IgnoreCase).Cast<Match>().ToList();
-				var chosen = options.FirstOrDefault(o => o.Groups[1].Value.Contains("selected")) ?? options.FirstOrDefault();
+				bool list = Regex.IsMatch(m.Value.Substring(0, m.Value.IndexOf('>')), "multiple|size=\"([2-9]|\\d\\d)");
+				var chosen = options.FirstOrDefault(o => o.Groups[1].Value.Contains("selected")) ?? (list ? null : options.FirstOrDefault());
 				if (chosen != null) values[m.Groups[1].Value] = Attr(chosen.Value, "value");
 			}
 			values.Remove("__EVENTTARGET"); values.Remove("__EVENTARGUMENT");
