@@ -598,7 +598,7 @@ namespace IxveTix {
 			myCommand.Parameters.Add( new SqlParameter( "@Threaded",SqlDbType.Bit,1));
 			myCommand.Parameters.Add( new SqlParameter( "@NotifyAddresses",SqlDbType.NVarChar,300));
 			myCommand.Parameters.Add( new SqlParameter( "@SecurityLevel",SqlDbType.Int,4));
-			myCommand.Parameters.Add( new SqlParameter( "@CBBSID",SqlDbType.TinyInt,1));
+			myCommand.Parameters.Add( new SqlParameter( "@CBBSID",SqlDbType.Int,4));
 			
 			myCommand.Parameters["@GroupId"].Value = newForum.GroupId;
 			myCommand.Parameters["@Title"].Value = newForum.Title;

@@ -85,7 +85,7 @@ BEGIN
 	SET RequiresActivation = 0;
 	SET Activated = 0;
 	SET vUserId = (SELECT u.UserID FROM cbbs_users u
-		WHERE u.Username = Username AND u.Password = Password COLLATE utf8mb4_bin LIMIT 1);
+		WHERE u.Username = Username AND BINARY u.Password = BINARY Password LIMIT 1);
 	IF vUserId IS NOT NULL THEN
 		IF (SELECT u.Activated FROM cbbs_users u WHERE u.UserID = vUserId) = 1 THEN
 			SET Activated = 1;
@@ -127,7 +127,7 @@ CREATE PROCEDURE cbbs_TopicList(IN CBBSID INT, IN LastReplyIn INT, IN Author INT
 	IN SetSection VARCHAR(100), IN SearchCriteria VARCHAR(200), IN AttachmentsOnly TINYINT(1),
 	IN ImageAttachmentsOnly TINYINT(1), IN OrderByField VARCHAR(25), IN OrderByDirection VARCHAR(4), OUT TotalRecs INT)
 BEGIN
-	DECLARE vSearch VARCHAR(400) DEFAULT REPLACE(IFNULL(SearchCriteria, ''), '''''', '''');
+	DECLARE vSearch VARCHAR(500) DEFAULT REPLACE(IFNULL(SearchCriteria, ''), '''''', '''');
 	DECLARE vField VARCHAR(25) DEFAULT 'LastReply';
 	DECLARE vAsc TINYINT(1) DEFAULT IF(UPPER(IFNULL(OrderByDirection, '')) = 'ASC', 1, 0);
 	DECLARE vSize INT DEFAULT IF(IFNULL(PageSize, 0) < 1, 20, PageSize);
@@ -760,7 +760,7 @@ go
 CREATE PROCEDURE cbbs_UserList(IN Page INT, IN PageSize INT, IN SearchCriteria VARCHAR(200), IN OrderByField VARCHAR(25),
 	IN OrderByDirection VARCHAR(4), IN AdminOnly TINYINT(1), OUT TotalRecs INT)
 BEGIN
-	DECLARE vSearch VARCHAR(400) DEFAULT REPLACE(IFNULL(SearchCriteria, ''), '''''', '''');
+	DECLARE vSearch VARCHAR(500) DEFAULT REPLACE(IFNULL(SearchCriteria, ''), '''''', '''');
 	DECLARE vField VARCHAR(25) DEFAULT 'CreatedDate';
 	DECLARE vAsc TINYINT(1) DEFAULT IF(UPPER(IFNULL(OrderByDirection, '')) = 'ASC', 1, 0);
 	DECLARE vSize INT DEFAULT IF(IFNULL(PageSize, 0) < 1, 20, PageSize);
@@ -939,7 +939,7 @@ go
 CREATE PROCEDURE cbbs_ResourceList(IN CBBSID INT, IN Page INT, IN PageSize INT, IN SearchCriteria VARCHAR(200),
 	IN OrderByField VARCHAR(25), IN OrderByDirection VARCHAR(4), OUT TotalRecs INT)
 BEGIN
-	DECLARE vSearch VARCHAR(400) DEFAULT REPLACE(IFNULL(SearchCriteria, ''), '''''', '''');
+	DECLARE vSearch VARCHAR(500) DEFAULT REPLACE(IFNULL(SearchCriteria, ''), '''''', '''');
 	DECLARE vField VARCHAR(25) DEFAULT 'Added';
 	DECLARE vAsc TINYINT(1) DEFAULT IF(UPPER(IFNULL(OrderByDirection, '')) = 'ASC', 1, 0);
 	DECLARE vSize INT DEFAULT IF(IFNULL(PageSize, 0) < 1, 20, PageSize);
@@ -984,7 +984,7 @@ go
 CREATE PROCEDURE cbbs_GroupMembersList(IN CBBSID INT, IN Page INT, IN PageSize INT, IN SearchCriteria VARCHAR(200),
 	IN OrderByField VARCHAR(25), IN OrderByDirection VARCHAR(4), OUT TotalRecs INT)
 BEGIN
-	DECLARE vSearch VARCHAR(400) DEFAULT REPLACE(IFNULL(SearchCriteria, ''), '''''', '''');
+	DECLARE vSearch VARCHAR(500) DEFAULT REPLACE(IFNULL(SearchCriteria, ''), '''''', '''');
 	DECLARE vField VARCHAR(25) DEFAULT 'Username';
 	DECLARE vAsc TINYINT(1) DEFAULT IF(UPPER(IFNULL(OrderByDirection, '')) = 'ASC', 1, 0);
 	DECLARE vSize INT DEFAULT IF(IFNULL(PageSize, 0) < 1, 20, PageSize);
