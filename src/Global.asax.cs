@@ -36,7 +36,7 @@ namespace IxveTix
 					user.UserID = aUser.UserID; 
 					user.UserDetails(); 
 				
-					if (aUser.Username == string.Empty) 
+					if (user.Username == string.Empty) 
 					{ 
 						// If details aren't correct 
 						System.Web.Security.FormsAuthentication.SignOut(); 

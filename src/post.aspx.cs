@@ -517,7 +517,7 @@ namespace IxveTix
 							
 							if(bbs.NotifyAddresses!="")
 							{
-								bbs.NotifyAddresses = bbs.NotifyAddresses + ",";
+								bbs.NotifyAddresses = bbs.NotifyAddresses.Replace(";", ",") + ",";
 								if(LoggedInUser.Email != "") bbs.NotifyAddresses = bbs.NotifyAddresses.Replace(LoggedInUser.Email + ",","");
 								bbs.NotifyAddresses = bbs.NotifyAddresses.TrimEnd(',');
 								m.Bcc = bbs.NotifyAddresses.Replace(",",";");

@@ -189,7 +189,7 @@ namespace IxveTix {
 
             try {
                 CBBS_User.Username = Server.HtmlEncode(txtUsername.Text);
-                CBBS_User.Password = Server.HtmlEncode(txtPassword.Text);
+                CBBS_User.Password = txtPassword.Text;
                 CBBS_User.Name = Server.HtmlEncode(txtName.Text);
                 CBBS_User.Email = Server.HtmlEncode(txtEmail.Text);
                 if (txtWebsite.Text.Trim().ToUpper() != "HTTP://") {

@@ -91,11 +91,11 @@ namespace IxveTix
 			if(topicListFilter.SearchCriteria == string.Empty)
 			{
 				topicListFilter.SearchCriteria = Server.HtmlEncode(this.txtSearchCriteria.Text.Trim());
-			}
 			if(topicListFilter.SearchCriteria != string.Empty)
 			{
 				topicListFilter.SearchCriteria = topicListFilter.SearchCriteria.Replace("'","''");
 				topicListFilter.Page = 1;
+			}
 			}
 		}
 
