@@ -49,11 +49,11 @@ namespace IxveTix.Tests
 		{
 			string user = Unique("reg");
 			var b = new Browser();
-			string code = Register(b, user);
+			string code = Register(b, user, "p&w1"); // the password is kept as typed
 			Assert.Contains("activate=true", b.Url);
 			Assert.Matches(@"^\d{4}$", code);
-			Assert.True(LoggedIn(Activate(b, user, "pw1", code), user));
-			Assert.True(LoggedIn(new Browser().LogIn(user, "pw1"), user));
+			Assert.True(LoggedIn(Activate(b, user, "p&w1", code), user));
+			Assert.True(LoggedIn(new Browser().LogIn(user, "p&w1"), user));
 		}
 
 		[Fact]

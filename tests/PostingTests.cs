@@ -47,15 +47,17 @@ namespace IxveTix.Tests
 		public void NewTopic_ByVisitor_IsListedAndMailedToEveryNotifyAddress()
 		{
 			string id = Uid(), title = "Topic " + id;
-			int f = Forum("Posting " + id, notify: "a" + id + "@localhost,b" + id + "@localhost");
+			int f = Forum("Posting " + id, notify: "a" + id + "@localhost;admin@localhost;b" + id + "@localhost");
 			var since = DateTime.UtcNow;
 			var b = new Browser();
 			Topic(b, f, title, Visitor);
 			Assert.Contains(title, b.Html);
 			string mail = SiteFixture.MailsSince(since).Single(m => m.Contains(title));
 			Assert.Contains("new topic notification", mail);
-			Assert.Contains("a" + id + "@localhost", mail);
-			Assert.Contains("b" + id + "@localhost", mail);
+			Assert.Matches("X-RcptTo: a" + id + "@localhost, admin@localhost, b" + id + "@localhost", mail);
+			// the poster's own address is left out
+			Topic(new Browser().LogIn("admin", "admin"), f, "Admin " + title);
+			Assert.Matches("X-RcptTo: a" + id + "@localhost, b" + id + "@localhost\\s", SiteFixture.MailsSince(since).Single(m => m.Contains("Admin " + title)));
 		}
 
 		[Fact]

@@ -78,6 +78,7 @@ namespace IxveTix.Tests
 			b.Post("btnSearch", "txtSearchCriteria", "o'brien");
 			Assert.Equal(new[] { banana }, Titles(b));
 			Assert.Equal("Showing 1 topic", Showing(b));
+			Assert.Equal(new[] { banana }, Titles(b.PostBack("TopicList$lnkbtnTitle"))); // a postback keeps the search as it is
 			Assert.Equal(new[] { banana }, Titles(b.Get("topics.aspx?cbbsid=" + f + "&memory=true")));
 			Assert.Equal("Showing 3 topics.", Showing(b.PostBack("TopicList$FilterSummaryControl$lnkbtnClearFilter")));
 		}
