@@ -45,7 +45,7 @@
 <td><asp:TextBox ID="txtFixedTopic" runat="server" MaxLength="100" />
 <asp:Button ID="btnAddFixedTopic" runat="server" Text="Add section" CausesValidation="false" />
 <asp:Panel ID="pnlTopicList" runat="server" Visible="false">
-<asp:ListBox ID="lstCategories" runat="server" AutoPostBack="true" Rows="1" /><br />
+<asp:ListBox ID="lstCategories" runat="server" AutoPostBack="true" Rows="2" /><br />
 <asp:Label ID="lblRemoveCat" runat="server">Click a section to remove it.</asp:Label>
 </asp:Panel></td></tr>
 <tr><td><asp:Label ID="lblAttachments" runat="server">Attachments:</asp:Label></td>
@@ -58,7 +58,7 @@
 <td><asp:TextBox ID="txtFileExt" runat="server" />
 <asp:Button ID="btnAddExt" runat="server" Text="Add extensions" CausesValidation="false" />
 <asp:Panel ID="pnlExtensions" runat="server" Visible="false">
-<asp:ListBox ID="lstExtensions" runat="server" AutoPostBack="true" Rows="1" /><br />
+<asp:ListBox ID="lstExtensions" runat="server" AutoPostBack="true" Rows="2" /><br />
 <asp:Label ID="lblRemoveExt" runat="server">Click an extension to remove it.</asp:Label>
 </asp:Panel></td></tr>
 <tr><td><asp:Label ID="lblFileMaxSize" runat="server">Largest file (KB):</asp:Label></td>
@@ -67,7 +67,7 @@
 <td><asp:TextBox ID="txtNotifyAddressList" runat="server" Columns="50" />
 <asp:Button ID="btnAddAddress" runat="server" Text="Add addresses" CausesValidation="false" />
 <asp:Panel ID="pnlNotifyAddresses" runat="server" Visible="false">
-<asp:ListBox ID="lstNotifyAddresses" runat="server" AutoPostBack="true" Rows="1" /><br />
+<asp:ListBox ID="lstNotifyAddresses" runat="server" AutoPostBack="true" Rows="2" /><br />
 <asp:Label ID="lblRemoveAddress" runat="server">Click an address to remove it.</asp:Label>
 </asp:Panel></td></tr>
 <tr><td></td><td><asp:Button ID="btnAddNew" runat="server" Text="Add Forum" /></td></tr>
