@@ -31,10 +31,19 @@ namespace System.Data.SqlClient
 			}
 		}
 
+		// The code leaves some connections open for the garbage collector, as SqlClient's pool allows;
+		// when the pool has run out, collect them (MySqlConnector takes back the sessions of collected
+		// connections) and try once more.
 		public void Open()
 		{
 			try { Inner.Open(); }
-			catch (MySqlException e) { throw SqlException.From(e); }
+			catch (MySqlException)
+			{
+				GC.Collect();
+				GC.WaitForPendingFinalizers();
+				try { Inner.Open(); }
+				catch (MySqlException e) { throw SqlException.From(e); }
+			}
 		}
 
 		public void Close()
