@@ -1,5 +1,5 @@
 <%@ Control Language="C#" Inherits="IxveTix.__searchbox" AutoEventWireup="false" %>
-<asp:Panel ID="pnlSearchControl" runat="server">
+<asp:Panel ID="pnlSearchControl" runat="server" DefaultButton="btnSearch">
 <asp:Label ID="lblSearchPrompt" runat="server" Text="Search:" />
 <asp:TextBox ID="txtSearchCriteria" runat="server" />
 <asp:Button ID="btnSearch" runat="server" Text="Search" ValidationGroup="search" />

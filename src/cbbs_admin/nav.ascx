@@ -1,4 +1,5 @@
 <%@ Control Language="C#" Inherits="IxveTix.__adminnav" AutoEventWireup="false" %>
+<input type="submit" disabled="disabled" style="display:none" /><%-- Enter in a field must not click the logout button below --%>
 <table cellpadding="4" cellspacing="0" border="0" id="adminnav">
 <tr>
 <td id="tcEditExisting" runat="server"><asp:HyperLink ID="lnkEditExisting" runat="server" NavigateUrl="default.aspx">Forums &amp; groups</asp:HyperLink><asp:HyperLink ID="lnkEditExistingBBS" runat="server" NavigateUrl="default.aspx" Visible="false">Edit forums</asp:HyperLink></td>
