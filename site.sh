@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts, stops and tests the site: MariaDB (standing in for SQL Server), the mail catcher,
-# fastcgi-mono-server4 on src/ and nginx on http://127.0.0.1:8080/.
+# fastcgi-mono-server4 on src/ and nginx on http://127.0.0.1/.
 #   bash site.sh start | stop | test
 set -eu
 ROOT=$(cd "$(dirname "$0")" && pwd)
@@ -54,11 +54,11 @@ start() {
     echo $! > "$RUN/fastcgi.pid"
     wait_port 9000
   fi
-  if ! (echo > /dev/tcp/127.0.0.1/8080) 2>/dev/null; then
+  if ! (echo > /dev/tcp/127.0.0.1/80) 2>/dev/null; then
     nginx -p "$ROOT/" -c nginx.conf
-    wait_port 8080
+    wait_port 80
   fi
-  echo "site: http://127.0.0.1:8080/"
+  echo "site: http://127.0.0.1/"
 }
 
 stop() {
@@ -74,7 +74,7 @@ case "${1:-}" in
   start) start ;;
   stop) stop ;;
   test)
-    running=0; (echo > /dev/tcp/127.0.0.1/8080) 2>/dev/null && running=1
+    running=0; (echo > /dev/tcp/127.0.0.1/80) 2>/dev/null && running=1
     start
     [ "$running" = 1 ] || trap stop EXIT
     (cd tests && dotnet test -nologo) ;;

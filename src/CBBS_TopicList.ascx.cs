@@ -100,7 +100,7 @@ namespace IxveTix
 				Response.Redirect(System.Configuration.ConfigurationSettings.AppSettings["LnkLogin"] 
 					+ "?" + cBBSName 
 					+ "&security=read&ReturnUrl=" 
-					+ Server.UrlEncode(Request.ServerVariables["PATH_INFO"] + "?" + Request.ServerVariables["QUERY_STRING"]));
+					+ Server.UrlEncode(Request.Path + "?" + Request.ServerVariables["QUERY_STRING"]));
 			}
 			
 

@@ -48,10 +48,10 @@ namespace IxveTix
 				{
 					this.imgLogin.Visible = false;
 				}
-				lnkLogin.NavigateUrl = ConfigurationSettings.AppSettings["LnkLogin"] + "?cbbsid=" + CBBSID + "&cboard=" + Server.UrlEncode(ForumTitle) + "&ReturnUrl=" + Server.UrlEncode(Request.ServerVariables["PATH_INFO"] + "?" + Request.ServerVariables["QUERY_STRING"]);
+				lnkLogin.NavigateUrl = ConfigurationSettings.AppSettings["LnkLogin"] + "?cbbsid=" + CBBSID + "&cboard=" + Server.UrlEncode(ForumTitle) + "&ReturnUrl=" + Server.UrlEncode(Request.Path + "?" + Request.ServerVariables["QUERY_STRING"]);
 				if(RegisterUrl=="")
 				{
-					lnkRegister.NavigateUrl = ConfigurationSettings.AppSettings["LnkRegister"] + "?cbbsid=" + CBBSID + "&cboard=" + Server.UrlEncode(ForumTitle)+"&ReturnUrl="+Server.UrlEncode(Request.ServerVariables["PATH_INFO"] + "?" + Request.ServerVariables["QUERY_STRING"]);;
+					lnkRegister.NavigateUrl = ConfigurationSettings.AppSettings["LnkRegister"] + "?cbbsid=" + CBBSID + "&cboard=" + Server.UrlEncode(ForumTitle)+"&ReturnUrl="+Server.UrlEncode(Request.Path + "?" + Request.ServerVariables["QUERY_STRING"]);;
 				}
 				else
 				{

@@ -183,7 +183,7 @@ namespace IxveTix
 						strQry = strQry + "&cboard=" + Server.UrlEncode(bbs.Title);
 						Response.Redirect(System.Configuration.ConfigurationSettings.AppSettings[
 							"LnkLogin"] + "?" + strQry + "&security=write&ReturnUrl=" +
-							Server.UrlEncode(Request.ServerVariables["PATH_INFO"] + "?" + Request.ServerVariables["QUERY_STRING"]));
+							Server.UrlEncode(Request.Path + "?" + Request.ServerVariables["QUERY_STRING"]));
 					}
 				}
 				#endregion

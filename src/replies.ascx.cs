@@ -98,7 +98,7 @@ namespace IxveTix {
                 //not logged in, redirect to login page.
                 string loginQuery = "";
                 loginQuery += "&cboard=" + cBBS_Details.Title;
-                Response.Redirect(ConfigurationSettings.AppSettings["LnkLogin"] + "?" + loginQuery + "&ReturnUrl=" + Server.UrlEncode(Request.ServerVariables["PATH_INFO"] + "?" + Request.ServerVariables["QUERY_STRING"]));
+                Response.Redirect(ConfigurationSettings.AppSettings["LnkLogin"] + "?" + loginQuery + "&ReturnUrl=" + Server.UrlEncode(Request.Path + "?" + Request.ServerVariables["QUERY_STRING"]));
             }
             
             if (LoggedInUser.IsAdmin) {

@@ -90,6 +90,7 @@ namespace IxveTix.Tests
 				b.Get("htmleditor_imagelookup.aspx").Upload("btnUploadImage", "uploadFile", name, Gif);
 				Assert.True(b.Shows("lblUploaded"));
 				Assert.Contains("/cbbs_images/content/" + name + "','7','3')\">" + name + "</a></td><td>43 bytes</td><td>7x3</td>", b.Html);
+				new Browser().Get(Regex.Match(b.Html, "previewImage\\('([^']*/" + name + ")'").Groups[1].Value); // the address it hands out serves the image
 				b.Post("btnDelete", Checkbox(b, name), "on");
 				Assert.DoesNotContain(name, b.Html);
 				Assert.False(File.Exists(Path.Combine(ContentDir, name)));

@@ -19,7 +19,7 @@ namespace IxveTix.Tests
 	/// </summary>
 	public class SiteFixture : IDisposable
 	{
-		public const string Root = "http://127.0.0.1:8080/";
+		public const string Root = "http://127.0.0.1/";
 		public const string Database = "cbbs_test";
 		public static readonly string SrcDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../src"));
 		public static readonly string MailDir = Path.GetFullPath(Path.Combine(SrcDir, "../.run/mail/new"));
@@ -209,7 +209,7 @@ namespace IxveTix.Tests
 		{
 			var m = Regex.Match(Html, "<textarea[^>]*name=\"[^\"]*" + Regex.Escape(id) + "\"[^>]*>\\r?\\n?(.*?)</textarea>", RegexOptions.Singleline);
 			if (m.Success) return m.Groups[1].Value;
-			m = Regex.Match(Html, "<input[^>]*name=\"[^\"]*" + Regex.Escape(id) + "\"[^>]*>");
+			m = Regex.Match(Html, "<input(?:[^>\"]|\"[^\"]*\")*name=\"[^\"]*" + Regex.Escape(id) + "\"(?:[^>\"]|\"[^\"]*\")*>");
 			var v = Regex.Match(m.Value, "value=\"([^\"]*)\"");
 			return WebUtility.HtmlDecode(v.Groups[1].Value);
 		}
@@ -220,7 +220,7 @@ namespace IxveTix.Tests
 		Dictionary<string, string> FormFields()
 		{
 			var values = new Dictionary<string, string>();
-			foreach (Match m in Regex.Matches(Html, "<input[^>]*>", RegexOptions.IgnoreCase))
+			foreach (Match m in Regex.Matches(Html, "<input(?:[^>\"]|\"[^\"]*\")*>", RegexOptions.IgnoreCase))
 			{
 				string tag = m.Value, type = Attr(tag, "type").ToLower(), name = Attr(tag, "name");
 				if (name == "" || type == "submit" || type == "image" || type == "button" || type == "file") continue;

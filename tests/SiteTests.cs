@@ -41,6 +41,16 @@ namespace IxveTix.Tests
 		}
 
 		[Fact]
+		public void LoggingInThroughABoardsLoginLinkEndsOnThatBoard()
+		{
+			var b = new Browser().Get("topics.aspx?cbbsid=1");
+			b.Get(System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(b.Html, "lnkLogin\" href=\"([^\"]*)\"").Groups[1].Value));
+			b.Post("btnLogin", "txtUsername", "admin", "txtPassword", "admin");
+			Assert.Equal(SiteFixture.Root + "topics.aspx?cbbsid=1", b.Url);
+			Assert.Contains("Logged in as", b.Html);
+		}
+
+		[Fact]
 		public void LoginRefusesAWrongPasswordAndEmptyFields()
 		{
 			var b = new Browser().LogIn("admin", "wrong");
