@@ -109,7 +109,7 @@ namespace IxveTix
 		{    
       this.lnkForums.Click += new System.EventHandler(this.lnkForums_Click);
       this.imgLogout.Click += new System.Web.UI.ImageClickEventHandler(this.imgLogout_Click);
-      this.Load += new System.EventHandler(this.Page_Load);
+      this.Init += new System.EventHandler(this.Page_Load);
       this.PreRender += new System.EventHandler(this.Page_PreRender);
     }
 		#endregion
@@ -125,8 +125,8 @@ namespace IxveTix
         // whatever that name carries.
         LoggedInUser = ActiveUserInfoSerializer.Deserialize(Context.User.Identity.Name);
       }
-      // Every page that hosts this control is closed to non-administrators here; Response.Redirect
-      // ends the request, so the page's own handlers do not run after it.
+      // Every page that hosts this control is closed to non-administrators here, in the control's Init,
+      // before the page's own Page_Load; Response.Redirect ends the request, so the page's handlers do not run.
       if(!LoggedInUser.IsAdmin)
       {
         Response.Redirect("../" + System.Configuration.ConfigurationSettings.AppSettings["LnkHome"]);

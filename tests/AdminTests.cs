@@ -130,6 +130,9 @@ namespace IxveTix.Tests
 
 			admin.Get(A + "security.aspx?gid=" + gid + "&groupname=x&sid=" + sid + "&right=PostTopic");
 			Assert.Matches("right=PostTopic' title='toggle PostTopic'>No<", admin.Html);
+			admin.Post("btnSearch", "txtSearchCriteria", user); // a postback does not toggle it again
+			Assert.Matches("right=PostTopic' title='toggle PostTopic'>No<", admin.Html);
+			Assert.Contains("'" + user + "'", admin.Html);
 			Assert.DoesNotContain("post.aspx", member.Get(Home + "post.aspx?cbbsid=" + cid).Url);
 			Assert.False(member.Get(Home + "topics.aspx?cbbsid=" + cid).Shows("lnkAddNew"));
 
@@ -196,11 +199,21 @@ namespace IxveTix.Tests
 		{
 			var b = Admin();
 			string user = Unique("nad");
-			AddUser(b, user);
+			string uid = AddUser(b, user);
 			Assert.Equal(A + "userlist.aspx", b.Get(A + "userlist.aspx").Url);
 			var other = new Browser().LogIn(user, "pw1");
 			Assert.Equal(Home + "default.aspx", other.Get(A).Url);
 			Assert.Equal(Home + "default.aspx", new Browser().Get(A + "adduser.aspx").Url);
+			// their admin addresses are turned away before the page acts on them
+			string gid = AddGroup(b, Unique("Guard ")), first = AddForum(b, gid, user + " one"), second = AddForum(b, gid, user + " two");
+			foreach (var outsider in new[] { new Browser(), other })
+			{
+				outsider.Get(A + "default.aspx?reorder=fdown&id=" + first);
+				outsider.Get(A + "default.aspx?del=forum&id=" + second);
+				Assert.Equal(Home + "default.aspx", outsider.Get(A + "security.aspx?gid=" + gid + "&groupname=x&adduser=" + uid).Url);
+			}
+			Assert.True(b.Get(A).Html.IndexOf(user + " one<") < b.Html.IndexOf(user + " two<"));
+			Assert.Contains("The group is public", b.Get(A + "security.aspx?gid=" + gid + "&groupname=x").Html);
 			b.Get(A).PostBack("Navigation$lnkForums");
 			Assert.Equal(Home, b.Url);
 			b.Get(A).Post(null, "Navigation$imgLogout.x", "1", "Navigation$imgLogout.y", "1");

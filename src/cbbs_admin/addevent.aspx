@@ -1,7 +1,7 @@
 <%@ Page Language="C#" Inherits="IxveTix.cbbs_admin.addevent" AutoEventWireup="false" %>
 <%@ Register TagPrefix="cbbs" TagName="nav" Src="nav.ascx" %>
 <html>
-<head><title>Event</title></head>
+<head><title>Event</title><script type="text/javascript" src="../cbbs.js"></script></head>
 <body>
 <form id="frmAddEvent" runat="server">
 <cbbs:nav id="Navigation" runat="server" SelectedPage="AddEvent" />
@@ -11,7 +11,7 @@
 <tr><td><asp:Label id="lblTitle" runat="server" Text="Title" /></td><td><asp:TextBox id="txtTitle" runat="server" MaxLength="200" Columns="50" />
  <asp:RequiredFieldValidator id="rqfldTitle" runat="server" ControlToValidate="txtTitle" ErrorMessage="Please enter a title" /></td></tr>
 <tr><td><asp:Label id="lblEventCategory" runat="server" Text="Category" /></td><td><asp:DropDownList id="ddlEventCategory" runat="server" /></td></tr>
-<tr><td><asp:Label id="lblDescription" runat="server" Text="Description" /></td><td><asp:TextBox id="txtDescription" runat="server" TextMode="MultiLine" Rows="6" Columns="50" /></td></tr>
+<tr><td><asp:Label id="lblDescription" runat="server" Text="Description" /></td><td><asp:TextBox id="txtDescription" runat="server" TextMode="MultiLine" Rows="6" Columns="50" /> <a href="javascript:popupwindow('htmleditor','htmleditor.aspx?formfield=txtDescription','700','550')">HTML editor</a></td></tr>
 <tr><td><asp:Label id="lblVenue" runat="server" Text="Venue" /></td><td><asp:TextBox id="txtVenue" runat="server" MaxLength="100" Columns="50" /></td></tr>
 <tr><td><asp:Label id="lblDate" runat="server" Text="Date" /></td><td><asp:Calendar id="cldDate" runat="server" /></td></tr>
 <tr><td><asp:Label id="lblTime" runat="server" Text="Time" /></td><td><asp:TextBox id="txtTime" runat="server" MaxLength="5" Columns="5" /> <asp:Label id="lblTimeFormat" runat="server" Text="(hh:mm, 24 hour; leave empty for no time)" /></td></tr>

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" Inherits="IxveTix.cbbs_admin.addnew" AutoEventWireup="false" %>
 <%@ Register TagPrefix="cbbs" TagName="adminnav" Src="nav.ascx" %>
 <html>
-<head><title>Administration: forum</title></head>
+<head><title>Administration: forum</title><script type="text/javascript" src="../cbbs.js"></script></head>
 <body>
 <form id="frmAddNew" runat="server">
 <cbbs:adminnav ID="Navigation" runat="server" />
@@ -17,11 +17,11 @@
 <td><asp:TextBox ID="txtTitle" runat="server" MaxLength="600" Columns="50" />
 <asp:RequiredFieldValidator ID="rqfldTitle" runat="server" ControlToValidate="txtTitle" ErrorMessage="Please enter a title." Display="Dynamic" /></td></tr>
 <tr><td><asp:Label ID="lblDescription" runat="server">Description:</asp:Label></td>
-<td><asp:TextBox ID="txtDescription" runat="server" TextMode="MultiLine" Rows="3" Columns="50" /></td></tr>
+<td><asp:TextBox ID="txtDescription" runat="server" TextMode="MultiLine" Rows="3" Columns="50" /> <a href="javascript:popupwindow('htmleditor','htmleditor.aspx?formfield=txtDescription','700','550')">HTML editor</a></td></tr>
 <tr><td><asp:Label ID="Label3" runat="server">Header:</asp:Label></td>
-<td><asp:TextBox ID="txtHeader" runat="server" TextMode="MultiLine" Rows="3" Columns="50" /></td></tr>
+<td><asp:TextBox ID="txtHeader" runat="server" TextMode="MultiLine" Rows="3" Columns="50" /> <a href="javascript:popupwindow('htmleditor','htmleditor.aspx?formfield=txtHeader','700','550')">HTML editor</a></td></tr>
 <tr><td><asp:Label ID="lblRules" runat="server">Rules:</asp:Label></td>
-<td><asp:TextBox ID="txtRules" runat="server" TextMode="MultiLine" Rows="3" Columns="50" /></td></tr>
+<td><asp:TextBox ID="txtRules" runat="server" TextMode="MultiLine" Rows="3" Columns="50" /> <a href="javascript:popupwindow('htmleditor','htmleditor.aspx?formfield=txtRules','700','550')">HTML editor</a></td></tr>
 <tr><td><asp:Label ID="lblObscenities" runat="server">Obscenities (comma separated):</asp:Label></td>
 <td><asp:TextBox ID="txtObscenities" runat="server" TextMode="MultiLine" Rows="2" Columns="50" /></td></tr>
 <tr><td><asp:Label ID="lblTopicsPerPage" runat="server">Topics per page:</asp:Label></td>

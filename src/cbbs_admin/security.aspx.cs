@@ -57,6 +57,10 @@ namespace IxveTix.cbbs_admin{
 			{}
 
 
+			SearchBox.Filter = CBBS_UserListFilter;
+			// The actions in the address run once, when it is opened, not again on the page's own postbacks
+			if(IsPostBack) return;
+
 			//Add a user through JS popup window
 			try
 			{
@@ -85,8 +89,6 @@ namespace IxveTix.cbbs_admin{
 			}
 			catch
 			{}
-
-			SearchBox.Filter = CBBS_UserListFilter;
 		}
 
 		private void Page_PreRender(object sender, System.EventArgs e)

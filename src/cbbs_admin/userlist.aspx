@@ -15,11 +15,11 @@
 <p><asp:CheckBox ID="chkAdminOnly" runat="server" AutoPostBack="true" Text="Administrators only" /></p>
 <table cellpadding="4" cellspacing="0" border="1">
 <tr>
-<th><asp:LinkButton ID="lnkbtnUsername" runat="server" CausesValidation="false">Username</asp:LinkButton><asp:Image ID="imgUsername" runat="server" Visible="false" AlternateText="sorted" /></th>
-<th><asp:LinkButton ID="lnkbtnName" runat="server" CausesValidation="false">Name</asp:LinkButton><asp:Image ID="imgName" runat="server" Visible="false" AlternateText="sorted" /></th>
-<th><asp:LinkButton ID="lnkEmail" runat="server" CausesValidation="false">Email</asp:LinkButton><asp:Image ID="imgEmail" runat="server" Visible="false" AlternateText="sorted" /></th>
-<th><asp:LinkButton ID="lnkPosts" runat="server" CausesValidation="false">Posts</asp:LinkButton><asp:Image ID="imgPosts" runat="server" Visible="false" AlternateText="sorted" /></th>
-<th><asp:LinkButton ID="lnkbtnCreatedDate" runat="server" CausesValidation="false">Joined</asp:LinkButton><asp:Image ID="imgCreatedDate" runat="server" Visible="false" AlternateText="sorted" /></th>
+<th><asp:LinkButton ID="lnkbtnUsername" runat="server" CausesValidation="false">Username</asp:LinkButton><asp:Image ID="imgUsername" runat="server" Visible="false" EnableViewState="false" AlternateText="sorted" /></th>
+<th><asp:LinkButton ID="lnkbtnName" runat="server" CausesValidation="false">Name</asp:LinkButton><asp:Image ID="imgName" runat="server" Visible="false" EnableViewState="false" AlternateText="sorted" /></th>
+<th><asp:LinkButton ID="lnkEmail" runat="server" CausesValidation="false">Email</asp:LinkButton><asp:Image ID="imgEmail" runat="server" Visible="false" EnableViewState="false" AlternateText="sorted" /></th>
+<th><asp:LinkButton ID="lnkPosts" runat="server" CausesValidation="false">Posts</asp:LinkButton><asp:Image ID="imgPosts" runat="server" Visible="false" EnableViewState="false" AlternateText="sorted" /></th>
+<th><asp:LinkButton ID="lnkbtnCreatedDate" runat="server" CausesValidation="false">Joined</asp:LinkButton><asp:Image ID="imgCreatedDate" runat="server" Visible="false" EnableViewState="false" AlternateText="sorted" /></th>
 <th><input type="checkbox" id="chkDeleteAll" onclick="selectAllForDelete();" title="Select all" /></th></tr>
 <asp:Repeater ID="rptUserList" runat="server" EnableViewState="false"><ItemTemplate><tr>
 <td><%# OutputUsername((int)DataBinder.Eval(Container.DataItem, "UserID"), (string)DataBinder.Eval(Container.DataItem, "Username"), (bool)DataBinder.Eval(Container.DataItem, "IsAdmin")) %></td>
