@@ -26,6 +26,7 @@ namespace IxveTix
 		{ 
 			lblError.Visible = false; 
 			lblErrorUnknown.Visible = false; 
+			lblSuccess.Visible = false;
 		} 
 
 		#region Web Form Designer generated code 

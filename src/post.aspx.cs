@@ -336,8 +336,8 @@ namespace IxveTix
 							bbs.CbbsId.ToString());
 
 						chkAnon.Checked = cBBS_SingleTopic.IsAnonymous;
-						txtTitle.Text = cBBS_SingleTopic.Subtitle;
-						txtMessage.Text = cBBS_SingleTopic.Body;
+						txtTitle.Text = Server.HtmlDecode(cBBS_SingleTopic.Subtitle);
+						txtMessage.Text = Server.HtmlDecode(cBBS_SingleTopic.Body);
 
 					}
 					else

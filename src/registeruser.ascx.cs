@@ -114,22 +114,22 @@ namespace IxveTix {
                     txtUsername.Visible = false;
                     rqfldUsername.Visible = false;
 
-                    txtName.Text = tempUser.Name;
-                    txtEmail.Text = tempUser.Email;
-                    txtWebsite.Text = tempUser.Website;
+                    txtName.Text = Server.HtmlDecode(tempUser.Name);
+                    txtEmail.Text = Server.HtmlDecode(tempUser.Email);
+                    txtWebsite.Text = Server.HtmlDecode(tempUser.Website);
                     if (txtWebsite.Text == string.Empty) {
                         txtWebsite.Text = "http://";
                     }
-                    txtSig.Text = tempUser.Sig;
+                    txtSig.Text = Server.HtmlDecode(tempUser.Sig);
                     chkMailing.Checked = tempUser.MailingList;
 
                     //user profile fields
-                    txtAddress.Text = tempUser.Address;
-                    txtTel.Text = tempUser.Tel;
-                    txtJobTitle.Text = tempUser.JobTitle;
-                    txtWorkPlace.Text = tempUser.PlaceOfWork;
-                    txtInterests.Text = tempUser.Interests;
-                    txtOther.Text = tempUser.Other;
+                    txtAddress.Text = Server.HtmlDecode(tempUser.Address);
+                    txtTel.Text = Server.HtmlDecode(tempUser.Tel);
+                    txtJobTitle.Text = Server.HtmlDecode(tempUser.JobTitle);
+                    txtWorkPlace.Text = Server.HtmlDecode(tempUser.PlaceOfWork);
+                    txtInterests.Text = Server.HtmlDecode(tempUser.Interests);
+                    txtOther.Text = Server.HtmlDecode(tempUser.Other);
 
                     rqfldPassword.Enabled = false;
                     trNewUserNote.Visible = false;
@@ -230,6 +230,8 @@ namespace IxveTix {
                 }
                 else {
                     templateFile = Server.MapPath("cbbs_emailtemplates/newuser.htm");
+                    // the referrer Global.asax keeps from ?refid=, read as the contact form reads it
+                    try { CBBS_User.ReferrerId = int.Parse(Request.Cookies["RefId"].Value); } catch { }
                     CBBS_User.AddUser(true);
                 }
                 if (CBBS_User.ActivationCode != string.Empty) {

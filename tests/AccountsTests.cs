@@ -123,6 +123,18 @@ namespace IxveTix.Tests
 		}
 
 		[Fact]
+		public void A_profile_saved_unchanged_keeps_its_text_as_typed()
+		{
+			string user = Unique("enc"), name = "Ben O'Neil & Co <x>";
+			var b = NewUser(user);
+			b.Get("editprofile.aspx").Post("btnSubmit", "txtName", name, "txtJobTitle", "R&D");
+			for (int i = 0; i < 2; i++) b.Get("editprofile.aspx").Post("btnSubmit");
+			b.Get("editprofile.aspx");
+			Assert.Equal(name, b.Field("txtName"));
+			Assert.Equal("R&D", b.Field("txtJobTitle"));
+		}
+
+		[Fact]
 		public void Password_reminder_mails_the_password_and_rejects_an_unknown_username()
 		{
 			string user = Unique("rem");
@@ -131,7 +143,7 @@ namespace IxveTix.Tests
 			var b = new Browser().Get("PassReminder.aspx").Post("btnEmail", "txtUsername", user);
 			Assert.True(b.Shows("lblSuccess"));
 			Assert.Contains("Password: secret7", Mail(since, "Subject: Your password", user + "@example.com"));
-			b.Get("PassReminder.aspx").Post("btnEmail", "txtUsername", Unique("nobody"));
+			b.Post("btnEmail", "txtUsername", Unique("nobody"));
 			Assert.True(b.Shows("lblError"));
 			Assert.False(b.Shows("lblSuccess"));
 		}
@@ -148,12 +160,31 @@ namespace IxveTix.Tests
 			Assert.False(b.Shows("lblPhoneNumber"));
 		}
 
+		static string AddReferrer(Browser admin, string name)
+		{
+			admin.Get("/cbbs_admin/referrers.aspx").Post("btnAddReferrer", "txtReferrer", name);
+			return Regex.Match(admin.Html, @"<td>(\d+)</td><td>" + name + "</td>").Groups[1].Value;
+		}
+
+		[Fact]
+		public void A_visitor_who_came_through_a_referrer_link_and_registers_is_counted_under_it()
+		{
+			string name = Unique("Ref"), user = Unique("refd");
+			var admin = new Browser().LogIn("admin", "admin");
+			string refId = AddReferrer(admin, name);
+			var b = new Browser().Get("events.aspx?refid=" + refId);
+			Register(b, user);
+			Assert.Matches("<td>" + refId + "</td><td>" + name + "</td>(<td>[^<]*</td>){3}<td>1</td>", admin.Get("/cbbs_admin/referrers.aspx").Html);
+			admin.Get("/cbbs_admin/userlist.aspx").Post("btnSearch", "txtSearchCriteria", user);
+			admin.Get(Regex.Match(admin.Html, @"adduser\.aspx\?uid=\d+").Value);
+			Assert.Matches("Referred by:</span> <span[^>]*>" + name + "<", admin.Html);
+		}
+
 		[Fact]
 		public void Contact_form_mails_the_message_naming_the_referrer_of_the_visit()
 		{
 			string name = Unique("Ref"), who = Unique("Bob"), other = Unique("Carl");
-			var admin = new Browser().LogIn("admin", "admin").Get("cbbs_admin/referrers.aspx").Post("btnAddReferrer", "txtReferrer", name);
-			string refId = Regex.Match(admin.Html, @"<td>(\d+)</td><td>" + name + "</td>").Groups[1].Value;
+			string refId = AddReferrer(new Browser().LogIn("admin", "admin"), name);
 			var since = DateTime.UtcNow;
 			var b = new Browser().Get("contact.aspx?refid=" + refId)
 				.Post("btnSubmit", "txtForename", who, "txtEmail", "bob@example.com", "txtDetails", "Hello there");

@@ -97,6 +97,21 @@ namespace IxveTix.Tests
 		}
 
 		[Fact]
+		public void AdminEdit_SavedUnchanged_KeepsTitleAndBodyAsTyped()
+		{
+			string id = Uid(), title = "Tom & Jerry <i>x</i> it's " + id, body = "it's <b>not bold</b> & done";
+			int f = Forum("Posting " + id);
+			int tid = Topic(new Browser(), f, "Topic " + id, Visitor);
+			var admin = new Browser().LogIn("admin", "admin");
+			string edit = "post.aspx?cbbsid=" + f + "&tid=" + tid + "&edit=true";
+			admin.Get(edit).Post("btnPost", "txtTitle", title, "txtMessage", body);
+			for (int i = 0; i < 2; i++) admin.Get(edit).Post("btnPost");
+			admin.Get(edit);
+			Assert.Equal(title, admin.Field("txtTitle"));
+			Assert.StartsWith(body + "\n", System.Net.WebUtility.HtmlDecode(admin.Field("txtMessage"))); // then the edit stamps
+		}
+
+		[Fact]
 		public void Attachment_WithinTheRulesIsStoredServedAndDeletable_OtherwiseRefused()
 		{
 			string id = Uid(), title = "Topic " + id;
