@@ -314,7 +314,9 @@ namespace IxveTix.cbbs_admin {
 						Response.Redirect("default.aspx");
 					}
 				}
-				catch (Exception ex) {
+				// The redirect's abort is let through: Mono does not always raise it again after a catch,
+				// and the page would then go on, with the abort left pending for a later request.
+				catch (Exception ex) when (!(ex is System.Threading.ThreadAbortException)) {
 					if (forum.CbbsId == 0) {
 						lblStatus.Text = "The forum could not be added successfully. Error message follows:<br><br>" + ex.Message;
 					}
