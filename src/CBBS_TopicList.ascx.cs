@@ -96,7 +96,7 @@ namespace IxveTix
 			{
 				string cBBSName;
 				cBBSName		= "";
-				cBBSName		= "cboard=" + CBBS_BBSDetails.Title;
+				cBBSName		= "cboard=" + Server.UrlEncode(CBBS_BBSDetails.Title);
 				Response.Redirect(System.Configuration.ConfigurationSettings.AppSettings["LnkLogin"] 
 					+ "?" + cBBSName 
 					+ "&security=read&ReturnUrl=" 

@@ -97,7 +97,7 @@ namespace IxveTix {
             if (!Context.User.Identity.IsAuthenticated && cBBS_Details.SecureToRead) {
                 //not logged in, redirect to login page.
                 string loginQuery = "";
-                loginQuery += "&cboard=" + cBBS_Details.Title;
+                loginQuery += "&cboard=" + Server.UrlEncode(cBBS_Details.Title);
                 Response.Redirect(ConfigurationSettings.AppSettings["LnkLogin"] + "?" + loginQuery + "&ReturnUrl=" + Server.UrlEncode(Request.Path + "?" + Request.ServerVariables["QUERY_STRING"]));
             }
             

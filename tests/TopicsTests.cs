@@ -180,11 +180,17 @@ namespace IxveTix.Tests
 		[Fact]
 		public void Secure_and_private_boards()
 		{
-			int secure = Forum("Secure", security: 2);
+			// A title that a login address would cut short unless encoded.
+			int secure = Forum("C# & Q&A", security: 2);
 			var v = new Browser().Get("topics.aspx?cbbsid=" + secure);
-			Assert.Contains("login.aspx", v.Url);
-			Assert.Contains("security=read", v.Url);
-			Assert.Contains("login.aspx", v.Get("replies.aspx?cbbsid=" + secure + "&tid=1").Url);
+			Assert.Contains("Please log in to read the forum: C# & Q&A " + u, v.Html);
+			Assert.EndsWith("/topics.aspx?cbbsid=" + secure, v.Post("btnLogin", "txtUsername", "admin", "txtPassword", "admin").Url);
+			Post(v, secure, "Hidden " + u, "x");
+			string topic = "replies.aspx?cbbsid=" + secure + "&tid=" + Tid(v, secure, "Hidden " + u);
+			var w = new Browser().Get(topic);
+			Assert.Contains("login.aspx", w.Url);
+			Assert.Contains("cboard=C%23+%26+Q%26A+" + u, w.Html);
+			Assert.EndsWith("/" + topic, w.Post("btnLogin", "txtUsername", "admin", "txtPassword", "admin").Url);
 
 			int priv = Forum("Private", member: "admin");
 			var a = Admin();
