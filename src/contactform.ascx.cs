@@ -79,6 +79,7 @@ namespace IxveTix {
 		#endregion
 
 		private void btnSubmit_Click(object sender, System.EventArgs e) {
+			if (!Page.IsValid) return;
 			try {
 				
 				// open mail template
@@ -112,37 +113,37 @@ namespace IxveTix {
 					CBBSMessagingString = CBBSMessagingString.Replace("%referrer%", "Unknown");
 				}				
 				
-				CBBSMessagingString = CBBSMessagingString.Replace("%forename%", txtForename.Text);
+				CBBSMessagingString = CBBSMessagingString.Replace("%forename%", Server.HtmlEncode(txtForename.Text));
 				try {
-					CBBSMessagingString = CBBSMessagingString.Replace("%surname%", txtSurname.Text);
+					CBBSMessagingString = CBBSMessagingString.Replace("%surname%", Server.HtmlEncode(txtSurname.Text));
 				}
 				catch {}
 				try {
-					CBBSMessagingString = CBBSMessagingString.Replace("%company%", txtCompany.Text);
+					CBBSMessagingString = CBBSMessagingString.Replace("%company%", Server.HtmlEncode(txtCompany.Text));
 				}
 				catch {}
 				try {
-					CBBSMessagingString = CBBSMessagingString.Replace("%address1%", txtAddress1.Text);
+					CBBSMessagingString = CBBSMessagingString.Replace("%address1%", Server.HtmlEncode(txtAddress1.Text));
 				}
 				catch {}
 				try {
-					CBBSMessagingString = CBBSMessagingString.Replace("%address2%", txtAddress2.Text);
+					CBBSMessagingString = CBBSMessagingString.Replace("%address2%", Server.HtmlEncode(txtAddress2.Text));
 				}
 				catch {}
 				try {
-					CBBSMessagingString = CBBSMessagingString.Replace("%address3%", txtAddress3.Text);
+					CBBSMessagingString = CBBSMessagingString.Replace("%address3%", Server.HtmlEncode(txtAddress3.Text));
 				}
 				catch {}
 				try {
-					CBBSMessagingString = CBBSMessagingString.Replace("%town%", txtTown.Text);
+					CBBSMessagingString = CBBSMessagingString.Replace("%town%", Server.HtmlEncode(txtTown.Text));
 				}
 				catch {}
 				try {
-					CBBSMessagingString = CBBSMessagingString.Replace("%county%", txtCounty.Text);
+					CBBSMessagingString = CBBSMessagingString.Replace("%county%", Server.HtmlEncode(txtCounty.Text));
 				}
 				catch {}
 				try {
-					CBBSMessagingString = CBBSMessagingString.Replace("%postcode%", txtPostcode.Text);
+					CBBSMessagingString = CBBSMessagingString.Replace("%postcode%", Server.HtmlEncode(txtPostcode.Text));
 				}
 				catch {}
 
@@ -151,20 +152,20 @@ namespace IxveTix {
 				}
 				catch {}
 
-				CBBSMessagingString = CBBSMessagingString.Replace("%email%", "<a href='mailto:" + txtEmail.Text.Trim() + "'>" + txtEmail.Text.Trim() + "</a>");
+				CBBSMessagingString = CBBSMessagingString.Replace("%email%", "<a href='mailto:" + Server.HtmlEncode(txtEmail.Text.Trim()) + "'>" + Server.HtmlEncode(txtEmail.Text.Trim()) + "</a>");
 
 				try {
-					CBBSMessagingString = CBBSMessagingString.Replace("%phone%", txtPhone.Text);
+					CBBSMessagingString = CBBSMessagingString.Replace("%phone%", Server.HtmlEncode(txtPhone.Text));
 				}
 				catch {}
 				try {
-					CBBSMessagingString = CBBSMessagingString.Replace("%fax%", txtFax.Text);
+					CBBSMessagingString = CBBSMessagingString.Replace("%fax%", Server.HtmlEncode(txtFax.Text));
 				}
 				catch {}
 
 				CBBS_Components_TopicsAndReplies cBBS_TARs = new CBBS_Components_TopicsAndReplies();
 				string links;
-				CBBSMessagingString = CBBSMessagingString.Replace("%details%", cBBS_TARs.GetLinkedFormattedBody(txtDetails.Text, out links));
+				CBBSMessagingString = CBBSMessagingString.Replace("%details%", cBBS_TARs.GetLinkedFormattedBody(Server.HtmlEncode(txtDetails.Text), out links));
 				
 				// send the mail				
 				MailMessage Mail = new MailMessage();

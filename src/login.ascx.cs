@@ -56,12 +56,12 @@ namespace IxveTix
 			int iCBBSID=0; 
 			if (Request.QueryString["cbbsid"] != null) 
 			{ 
-				iCBBSID = int.Parse(Request.QueryString["cbbsid"]); 
+				int.TryParse(Request.QueryString["cbbsid"], out iCBBSID); 
 			} 
 			int iTID=0; 
 			if (Request.QueryString["tid"] != null) 
 			{ 
-				iTID = int.Parse(Request.QueryString["tid"]); 
+				int.TryParse(Request.QueryString["tid"], out iTID); 
 			} 
 			string s_Forum=""; 
 			s_Forum = Request.QueryString["cboard"]; 
@@ -69,11 +69,11 @@ namespace IxveTix
 			s_ReturnUrl = Request.QueryString["ReturnUrl"];
 			if (iCBBSID != 0) 
 			{ 
-				Navigation.CommentBoard=s_Forum; 
+				Navigation.CommentBoard=Server.HtmlEncode(s_Forum); 
 				Navigation.LinkCommentBoard(iCBBSID); 
 				if (iTID != 0) 
 				{ 
-					Navigation.Topic = s_Board; 
+					Navigation.Topic = Server.HtmlEncode(Server.HtmlDecode(s_Board)); // the subject comes as it is stored, encoded
 					Navigation.LinkTopicTitle (iCBBSID, iTID); 
 				} 
 			} 
@@ -98,11 +98,11 @@ namespace IxveTix
 			{ 
 				case "READ": 
 					lblRead.Visible=true; 
-					lblRead.Text = lblRead.Text + s_Forum; 
+					lblRead.Text = lblRead.Text + Server.HtmlEncode(s_Forum); 
 					break; 
 				case "WRITE": 
 					lblWrite.Visible=true; 
-					lblWrite.Text = lblWrite.Text + s_Forum; 
+					lblWrite.Text = lblWrite.Text + Server.HtmlEncode(s_Forum); 
 					break; 
 			} 
 			Navigation.CurrentLocation = "Login"; 

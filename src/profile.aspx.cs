@@ -129,7 +129,9 @@ namespace IxveTix
 			}
 			else
 			{
-				lnkWebsite.NavigateUrl = u.Website;
+				// Only a web address is linked: another scheme (javascript:) would run in the visitor's page
+				if(u.Website.ToLower().StartsWith("http://") || u.Website.ToLower().StartsWith("https://"))
+					lnkWebsite.NavigateUrl = u.Website;
 				lnkWebsite.Text= u.Website;
 			}
 

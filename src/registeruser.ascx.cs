@@ -90,11 +90,11 @@ namespace IxveTix {
 
             if (!Page.IsPostBack) {
                 if (cbbsID != 0) {
-                    Navigation.CommentBoard = cb;
+                    Navigation.CommentBoard = Server.HtmlEncode(cb);
                     Navigation.LinkCommentBoard(cbbsID);
 
                     if (tid != 0) {
-                        Navigation.Topic = topic;
+                        Navigation.Topic = Server.HtmlEncode(Server.HtmlDecode(topic)); // the subject comes as it is stored, encoded
                         Navigation.LinkTopicTitle(cbbsID, tid);
                     }
                 }
@@ -281,7 +281,8 @@ namespace IxveTix {
                 lblUnknownError.Visible = true;
                 errorOccurred = true;
                 try {
-                    CBBS_User.DeleteUser();
+                    // only the account this registration has just added; an edited profile stays
+                    if (!Edit) CBBS_User.DeleteUser();
                 }
                 catch {}
             }

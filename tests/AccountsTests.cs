@@ -107,6 +107,15 @@ namespace IxveTix.Tests
 			b.Get("editprofile.aspx");
 			Assert.Equal("Renamed " + user, b.Field("txtName"));
 			Assert.Equal(email, b.Field("txtEmail"));
+
+			// When the new code can't be mailed, the account stays
+			try
+			{
+				fx.SetMailServer("127.0.0.2");
+				new Browser().LogIn(user, "pw1").Get("editprofile.aspx").Post("btnSubmit", "txtEmail", "again" + email);
+			}
+			finally { fx.SetMailServer(null); }
+			Assert.True(new Browser().LogIn(user, "pw1").Shows("lblActivationCodeNotValid"));
 		}
 
 		[Fact]
@@ -158,6 +167,12 @@ namespace IxveTix.Tests
 			Assert.Contains("Name " + user, b.Html);
 			Assert.Contains(user + "@example.com", b.Html);
 			Assert.False(b.Shows("lblPhoneNumber"));
+			// a website is linked only when it is a web address
+			var owner = new Browser().LogIn(user, "pw1");
+			owner.Get("editprofile.aspx").Post("btnSubmit", "txtWebsite", "javascript:alert(1)");
+			Assert.DoesNotContain("href=\"javascript:alert(1)\"", b.Get(link).Html);
+			owner.Get("editprofile.aspx").Post("btnSubmit", "txtWebsite", "https://example.com/" + user);
+			Assert.Contains("href=\"https://example.com/" + user + "\"", b.Get(link).Html);
 		}
 
 		static string AddReferrer(Browser admin, string name)
@@ -187,10 +202,10 @@ namespace IxveTix.Tests
 			string refId = AddReferrer(new Browser().LogIn("admin", "admin"), name);
 			var since = DateTime.UtcNow;
 			var b = new Browser().Get("contact.aspx?refid=" + refId)
-				.Post("btnSubmit", "txtForename", who, "txtEmail", "bob@example.com", "txtDetails", "Hello there");
+				.Post("btnSubmit", "txtForename", who, "txtSurname", "<b>Smith</b>", "txtEmail", "bob@example.com", "txtDetails", "Hello there");
 			Assert.True(b.Shows("lblSuccess"));
 			new Browser().Get("contact.aspx").Post("btnSubmit", "txtForename", other, "txtEmail", "carl@example.com");
-			Assert.Contains("Referrer: " + name, Mail(since, who, "admin@localhost", "Hello there"));
+			Assert.Contains("Referrer: " + name, Mail(since, who, "admin@localhost", "Hello there", "&lt;b&gt;Smith&lt;/b&gt;"));
 			Assert.Contains("Referrer: Unknown", Mail(since, other));
 		}
 

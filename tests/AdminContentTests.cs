@@ -204,12 +204,14 @@ namespace IxveTix.Tests
 			foreach (var m in new[] { Tuple.Create(a, "Zoe", "y"), Tuple.Create(z, "Amy", "x") })
 				new Browser().Get("register.aspx").Post("btnSubmit", "txtUsername", m.Item1, "txtPassword", "pw1", "txtPasswordConfirm", "pw1",
 					"txtName", m.Item2 + " " + u, "txtEmail", m.Item3 + u + "@example.com", "txtTel", "1");
+			fx.Sql("UPDATE cbbs_users SET Email = 'x<b>" + u + "@example.com' WHERE Username = '" + z + "'");
 			int board = PrivateBoard(a, z);
 			var b = Admin().Get("topics.aspx?cbbsid=" + board);
 			b.Get(Regex.Match(b.Html, "href=\"(GroupMembersList\\.aspx\\?cbbsid=" + board + ")\"").Groups[1].Value);
 			Func<string[]> listed = () => Regex.Matches(b.Html, "<td>([az]" + u + ")</td>").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
 			Assert.Equal(new[] { z, a }, listed());
 			Assert.Contains("mailto:y" + u + "@example.com", b.Html);
+			Assert.Contains("mailto:x&lt;b&gt;" + u, b.Html);
 			Assert.Contains("<td>admin</td>", b.Html);
 			b.PostBack("wucGroupMembers$lnkbtnFileName");
 			Assert.Equal(new[] { a, z }, listed());

@@ -54,11 +54,17 @@ namespace IxveTix.Tests
 			SetConnectionString(ConnectionString);
 		}
 
-		/// <summary>Points the site at a database and waits until it has restarted with it.</summary>
-		void SetConnectionString(string value)
+		/// <summary>Points the site at a database (and at the given further settings) and waits until it has restarted with it.</summary>
+		void SetConnectionString(string value, string more = "")
 		{
-			File.WriteAllText(localConfig, "<appSettings><add key=\"ConnectionString\" value=\"" + WebUtility.HtmlEncode(value) + "\" /></appSettings>");
+			File.WriteAllText(localConfig, "<appSettings><add key=\"ConnectionString\" value=\"" + WebUtility.HtmlEncode(value) + "\" />" + more + "</appSettings>");
 			Restart();
+		}
+
+		/// <summary>Sends the site's mail to another server, or with null to the mail catcher again.</summary>
+		public void SetMailServer(string server)
+		{
+			SetConnectionString(ConnectionString, server == null ? "" : "<add key=\"MailServer\" value=\"" + server + "\" />");
 		}
 
 		static void Restart()

@@ -183,7 +183,8 @@ namespace IxveTix.Tests
 			// A title that a login address would cut short unless encoded.
 			int secure = Forum("C# & Q&A", security: 2);
 			var v = new Browser().Get("topics.aspx?cbbsid=" + secure);
-			Assert.Contains("Please log in to read the forum: C# & Q&A " + u, v.Html);
+			Assert.Contains("Please log in to read the forum: C# &amp; Q&amp;A " + u, v.Html);
+			Assert.Contains("forum: &lt;i&gt;x", new Browser().Get("login.aspx?security=write&cbbsid=" + secure + "&cboard=%3Ci%3Ex").Html);
 			Assert.EndsWith("/topics.aspx?cbbsid=" + secure, v.Post("btnLogin", "txtUsername", "admin", "txtPassword", "admin").Url);
 			Post(v, secure, "Hidden " + u, "x");
 			string topic = "replies.aspx?cbbsid=" + secure + "&tid=" + Tid(v, secure, "Hidden " + u);
