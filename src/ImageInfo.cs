@@ -3,16 +3,16 @@ using System.Drawing;
 namespace IxveTix
 {
 	/// <summary>
-	/// Width and Height throw until LoadImage has been called.
+	/// Width and Height are 0 until LoadImage has been called.
 	/// </summary>
 	public class ImageInfo
 	{
-		private Bitmap image;
+		private Size image;
 
 		public void LoadImage(string sPath)
 		{
-			// The bitmap stays open and keeps the file locked until it is collected or disposed.
-			image = new Bitmap(sPath, false);
+			// Only the size is kept: the bitmap is disposed at once, so the file is not left locked.
+			using (Bitmap bitmap = new Bitmap(sPath, false)) image = bitmap.Size;
 		}
 
 		public int Height

@@ -101,7 +101,7 @@ function confirmDeleteForum(title) {
 function openUserSelection(groupId, groupName) {
 	popupwindow('selectuser', 'selectuser.aspx?gid=' + groupId + '&groupname=' + groupName, '700', '500');
 }
-function addUser(userId, groupId, groupName) {
-	window.opener.location = 'security.aspx?gid=' + groupId + '&groupname=' + groupName + '&adduser=' + userId;
+function addUser(userId, groupId, groupName, key) {
+	window.opener.location = 'security.aspx?gid=' + groupId + '&groupname=' + groupName + '&adduser=' + userId + '&key=' + key;
 	window.close();
 }

@@ -38,7 +38,9 @@ namespace IxveTix.Tests
 		[Fact]
 		public void Events_are_added_edited_and_deleted()
 		{
-			var b = Admin().Get("cbbs_admin/addevent.aspx").Post("btnAddNew", "txtTitle", "Meet " + u, "txtTime", "14:30", "txtVenue", "Hall");
+			var b = Admin().Get("cbbs_admin/addevent.aspx").Post("btnAddNew", "txtTitle", "Meet " + u, "txtTime", "25:00", "txtVenue", "Hall");
+			Assert.True(b.Shows("regexTime")); // a time that is no hh:mm is refused, the form kept
+			b.Post("btnAddNew", "txtTime", "14:30");
 			Assert.EndsWith("cbbs_admin/events.aspx", b.Url);
 			string id = Regex.Match(b.Html, "addevent\\.aspx\\?eventid=(\\d+)'>Meet " + u).Groups[1].Value;
 			b.Get("addevent.aspx?eventid=" + id);
@@ -133,9 +135,11 @@ namespace IxveTix.Tests
 				string[] last = listed();
 				Assert.NotEmpty(last);
 				var before = Directory.GetFiles(ContentDir).Select(Path.GetFileName).ToList();
-				b.Post("btnDelete", Checkbox(b, last[0] + ".gif"), "on");
+				b.Post("btnDelete", last.SelectMany(n => new[] { Checkbox(b, n + ".gif"), "on" }).ToArray());
 				var gone = before.Except(Directory.GetFiles(ContentDir).Select(Path.GetFileName)).ToArray();
-				Assert.Equal(new[] { last[0] + ".gif" }, gone);
+				Assert.Equal(last.Select(n => n + ".gif").OrderBy(n => n), gone.OrderBy(n => n));
+				Assert.NotEmpty(listed()); // the page that is now last
+				Assert.Empty(listed().Intersect(last));
 			}
 			finally
 			{

@@ -75,7 +75,7 @@ namespace IxveTix.Tests
 		public void Reordering_stops_at_the_ends_and_a_group_with_forums_cannot_be_deleted()
 		{
 			var b = Admin();
-			string group = Unique("Order ");
+			string group = Unique("Order's ");
 			string gid = AddGroup(b, group);
 			string first = AddForum(b, gid, group + " one"), second = AddForum(b, gid, group + " two");
 			Func<bool> inOrder = () => b.Html.IndexOf(group + " one<") < b.Html.IndexOf(group + " two<");
@@ -84,24 +84,29 @@ namespace IxveTix.Tests
 			Assert.True(inOrder());
 			Assert.True(link("fdown", first) && !link("fup", first) && link("fup", second) && !link("fdown", second));
 			Assert.False(link("down", gid)); // the newest group is last
+			Assert.Contains("confirmDeleteForum('" + group.Replace("'", "\\u0027") + " one')", b.Html);
+			// the page acts only on the addresses of its own links, which carry this session's key
+			string key = Id(b, @"key=(\w+)&");
 			b.Get(A + "default.aspx?reorder=fdown&id=" + first);
+			Assert.True(inOrder());
+			b.Get(A + "default.aspx?key=" + key + "&reorder=fdown&id=" + first);
 			Assert.False(inOrder());
-			b.Get(A + "default.aspx?reorder=fdown&id=" + first); // already last: nothing moves
+			b.Get(A + "default.aspx?key=" + key + "&reorder=fdown&id=" + first); // already last: nothing moves
 			Assert.False(inOrder());
 			Assert.True(link("fup", first) && !link("fdown", first));
-			b.Get(A + "default.aspx?reorder=fup&id=" + first);
+			b.Get(A + "default.aspx?key=" + key + "&reorder=fup&id=" + first);
 			Assert.True(inOrder());
-			b.Get(A + "default.aspx?reorder=up&id=" + gid);
+			b.Get(A + "default.aspx?key=" + key + "&reorder=up&id=" + gid);
 			Assert.True(link("down", gid));
 
 			Assert.DoesNotContain("del=group&id=" + gid + "'", b.Html);
-			b.Get(A + "default.aspx?del=group&id=" + gid);
+			b.Get(A + "default.aspx?key=" + key + "&del=group&id=" + gid);
 			Assert.Contains(group + "<", b.Html);
-			b.Get(A + "default.aspx?del=forum&id=" + first);
-			b.Get(A + "default.aspx?del=forum&id=" + second);
+			b.Get(A + "default.aspx?key=" + key + "&del=forum&id=" + first);
+			b.Get(A + "default.aspx?key=" + key + "&del=forum&id=" + second);
 			Assert.DoesNotContain(group + " one<", b.Html);
 			Assert.Contains("del=group&id=" + gid + "'", b.Html);
-			b.Get(A + "default.aspx?del=group&id=" + gid);
+			b.Get(A + "default.aspx?key=" + key + "&del=group&id=" + gid);
 			Assert.DoesNotContain(group + "<", b.Html);
 		}
 
@@ -117,10 +122,18 @@ namespace IxveTix.Tests
 			var visitor = new Browser();
 			Assert.Contains(group + " board", visitor.Get(Home).Html); // no members yet: public
 
-			// the picker popup offers the user; picking reloads the security page with adduser=
-			admin.Get(A + "selectuser.aspx?gid=" + gid + "&groupname=x").Post("btnSearch", "txtSearchCriteria", user);
-			Assert.Contains("addUser(" + uid + "," + gid + ",", admin.Html);
-			admin.Get(A + "security.aspx?gid=" + gid + "&groupname=x&adduser=" + uid);
+			// the picker popup offers the user; picking reloads the security page with adduser= and this session's key
+			Assert.Contains("&lt;i&gt;x</span>", admin.Get(A + "security.aspx?gid=" + gid + "&groupname=%3Ci%3Ex").Html);
+			Assert.Matches("openUserSelection\\(" + gid + ",(&#39;|')%253ci%253ex", admin.Html); // the browser decodes it once before it runs
+			fx.Sql("INSERT INTO cbbs_users (Username, Password) VALUES ('<i>" + user + "</i>', 'pw')");
+			admin.Get(A + "selectuser.aspx?gid=" + gid + "&groupname=%3Ci%3Ex").Post("btnSearch", "txtSearchCriteria", user);
+			Assert.Contains("&lt;i&gt;x</span>", admin.Html);
+			Assert.Contains("&lt;i&gt;" + user, admin.Html);
+			Assert.DoesNotContain("<i>" + user, admin.Html);
+			string key = Id(admin, "addUser\\(" + uid + "," + gid + ",\"[^\"]*\",\"(\\w+)\"\\)");
+			admin.Get(A + "security.aspx?gid=" + gid + "&groupname=x&adduser=" + uid); // from another site: no key
+			Assert.Contains("The group is public", admin.Html);
+			admin.Get(A + "security.aspx?gid=" + gid + "&groupname=x&adduser=" + uid + "&key=" + key);
 			string sid = Id(admin, @"sid=(\d+)&amp;right=PostTopic");
 			Assert.Contains(user, admin.Html);
 
@@ -128,7 +141,7 @@ namespace IxveTix.Tests
 			Assert.DoesNotContain(group + " board", visitor.Get(Home).Html);
 			Assert.Contains("post.aspx", member.Get(Home + "post.aspx?cbbsid=" + cid).Url);
 
-			admin.Get(A + "security.aspx?gid=" + gid + "&groupname=x&sid=" + sid + "&right=PostTopic");
+			admin.Get(A + "security.aspx?gid=" + gid + "&groupname=x&key=" + key + "&sid=" + sid + "&right=PostTopic");
 			Assert.Matches("right=PostTopic' title='toggle PostTopic'>No<", admin.Html);
 			admin.Post("btnSearch", "txtSearchCriteria", user); // a postback does not toggle it again
 			Assert.Matches("right=PostTopic' title='toggle PostTopic'>No<", admin.Html);
@@ -137,6 +150,8 @@ namespace IxveTix.Tests
 			Assert.False(member.Get(Home + "topics.aspx?cbbsid=" + cid).Shows("lnkAddNew"));
 
 			admin.Get(A + "security.aspx?gid=" + gid + "&groupname=x&revoke=" + sid);
+			Assert.DoesNotContain("The group is public", admin.Html);
+			admin.Get(A + "security.aspx?gid=" + gid + "&groupname=x&key=" + key + "&revoke=" + sid);
 			Assert.Contains("The group is public", admin.Html);
 			Assert.Contains(group + " board", visitor.Get(Home).Html);
 		}

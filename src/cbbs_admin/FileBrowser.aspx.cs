@@ -192,6 +192,8 @@ namespace IxveTix.cbbs_admin{
 			dgFileList.DataSource = fileDataSet;			
 			dgFileList.DataMember = "Files";
 
+			// Once the last page's files are deleted, the page that is now last is shown
+			if (intCurrentPage > 0 && intCurrentPage * dgFileList.PageSize >= directoryFiles.Count) intCurrentPage = (directoryFiles.Count - 1) / dgFileList.PageSize;
 			dgFileList.CurrentPageIndex = intCurrentPage;
 			ViewState["CurrentPage"] = intCurrentPage;
 
@@ -469,7 +471,7 @@ namespace IxveTix.cbbs_admin{
 							Byte[] Buffer = new Byte[intFileSize]; 
                    
 							// Read the file into the Buffer
-							upFile.InputStream.Read(Buffer, 0, intFileSize);   	
+							Buffer = new BinaryReader(upFile.InputStream).ReadBytes(intFileSize);   	
 
 							// Get the filename
 							string strFileName = Path.GetFileName(upFile.FileName);

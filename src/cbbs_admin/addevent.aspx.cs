@@ -157,8 +157,8 @@ namespace IxveTix.cbbs_admin
         // given".
         if(txtTime.Text.Trim() != string.Empty)
         {
-          // Expects "hh:mm"; text without ':' or with non-numbers throws here, and an hour over 23
-          // or a minute over 59 throws in the DateTime constructor.
+          // "hh:mm": the page's validator lets no other text through, nor an hour over 23 or a
+          // minute over 59.
           arrTimert = txtTime.Text.Split(':');
           hour = int.Parse(arrTimert[0]);
           minute = int.Parse(arrTimert[1]);

@@ -120,6 +120,7 @@ namespace IxveTix.cbbs_admin {
 							lstCategories.Items.Add(forum.FixedTopicList.GetString(1));
 							if (lstCategories.Items.Count < 10 && lstCategories.Items.Count >1) lstCategories.Rows += 1;
 						}
+						forum.FixedTopicList.Close();
 					}
 					if (lstCategories.Items.Count > 0) pnlTopicList.Visible = true;
 					chkProperCaseNames.Checked = forum.ProperCaseName;
@@ -231,7 +232,7 @@ namespace IxveTix.cbbs_admin {
 						extList.Add(item.Text);
 					}
 				}
-				if (extList.IndexOf(exts[i]) == -1) {  // prevent duplicates
+				if (exts[i] != "" && extList.IndexOf(exts[i]) == -1) {  // prevent duplicates and empty entries
 					extList.Add(exts[i]);
 					pnlExtensions.Visible = true;
 					txtFileExt.Text = "";

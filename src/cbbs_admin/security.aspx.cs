@@ -15,6 +15,7 @@ namespace IxveTix.cbbs_admin{
 		CBBS_Components_BBSDB forumActions;
 		protected System.Web.UI.WebControls.DataGrid dgGroupSecurity;
 		public int GroupId;
+		public string Key;
 		protected __loggedinas LoggedInAs;
 		protected System.Web.UI.WebControls.Label lblGroupName;
 		protected System.Web.UI.WebControls.HyperLink lnkAddUser;
@@ -35,7 +36,7 @@ namespace IxveTix.cbbs_admin{
 			
 			try
 			{
-				lblGroupName.Text = Request.QueryString["groupname"].ToString();
+				lblGroupName.Text = Server.HtmlEncode(Request.QueryString["groupname"].ToString());
 
 			}
 			catch{}
@@ -43,7 +44,8 @@ namespace IxveTix.cbbs_admin{
 			try
 			{
 				GroupId = int.Parse(Request.QueryString["gid"]);
-				lnkAddUser.NavigateUrl = "javascript:openUserSelection(" + GroupId.ToString() + ",'" + Server.UrlEncode(lblGroupName.Text) + "')";
+				// encoded twice: the browser decodes a javascript: address once before it runs it
+				lnkAddUser.NavigateUrl = "javascript:openUserSelection(" + GroupId.ToString() + ",'" + Server.UrlEncode(Server.UrlEncode(Request.QueryString["groupname"])) + "')";
 			}
 			catch{}
 
@@ -58,8 +60,11 @@ namespace IxveTix.cbbs_admin{
 
 
 			SearchBox.Filter = CBBS_UserListFilter;
-			// The actions in the address run once, when it is opened, not again on the page's own postbacks
-			if(IsPostBack) return;
+			// The actions in the address run once, when it is opened, not again on the page's own postbacks,
+			// and only with the key of this session that the page's own links carry, not from another site's link
+			if(Session["AdminKey"] == null) Session["AdminKey"] = Guid.NewGuid().ToString("N");
+			Key = (string)Session["AdminKey"];
+			if(IsPostBack || Request.QueryString["key"] != Key) return;
 
 			//Add a user through JS popup window
 			try

@@ -36,7 +36,7 @@ namespace IxveTix.cbbs_admin{
 
 			try
 			{
-				lblGroupName.Text = Request.QueryString["groupname"].ToString();
+				lblGroupName.Text = Server.HtmlEncode(Request.QueryString["groupname"].ToString());
 
 			}
 			catch{}
@@ -91,8 +91,9 @@ namespace IxveTix.cbbs_admin{
 
 	public string OutputUsername(int userID, string username, bool isAdmin)
 	 {
+		 // the name is encoded twice: the browser decodes a javascript: address once before it runs it
 		 return ("<a href='javascript:addUser(" + userID.ToString() 
-			 + "," + GroupId.ToString() + ",\"" + Server.UrlEncode(lblGroupName.Text) + "\")'>" + username + "</a>");
+			 + "," + GroupId.ToString() + ",\"" + Server.UrlEncode(Server.UrlEncode(Request.QueryString["groupname"])) + "\",\"" + Session["AdminKey"] + "\")'>" + Server.HtmlEncode(username) + "</a>");
 	 }
 		#region Web Form Designer generated code
 		override protected void OnInit(EventArgs e)
