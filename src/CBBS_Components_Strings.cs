@@ -57,7 +57,7 @@ namespace IxveTix
                 /* Get date and time format from web.config */
                 try
                 {
-                    outputString = dt.ToString(ConfigurationSettings.AppSettings["DateTimeFormat"]);
+                    outputString = dt.ToString(ConfigurationSettings.AppSettings["DateTimeFormat"] ?? "dd/MM/yyyy HH:mm");
                 }
                 catch
                 {
@@ -159,9 +159,10 @@ namespace IxveTix
                 int sourceLen = source.Length;
                 if (sourceLen > 8)
                 {
-                    string javascript = source;
+                    /* A quote would end the attribute the address is written into */
+                    string javascript = source.Replace("'", "%27");
                     if (source.ToUpper().Substring(0, 4) == "WWW.")
-                        javascript = "http://" + source;
+                        javascript = "http://" + javascript;
 
                     string newLinkedURL = "";
                     if (showimages)
@@ -245,7 +246,7 @@ namespace IxveTix
                 if (i_AtSymbol == i_AtSymbol_Last && source.Substring(0, 1) != "@" && sourceLen > 7 && source.IndexOf(".", i_AtSymbol) != -1)
                 {
                     string newLinkedURL = "";
-                    newLinkedURL = String.Format("<a href='mailto:{0}'>{0}</a>", source);
+                    newLinkedURL = String.Format("<a href='mailto:{0}'>{1}</a>", source.Replace("'", "%27"), source);
                     sourceText = sourceText.Remove(pos, sourceLen);
                     sourceText = sourceText.Insert(pos, newLinkedURL);
                 }
@@ -311,7 +312,7 @@ namespace IxveTix
                 else if (iFileSize < 1024 * 1024)
                 {
                     // whole kilobytes
-                    return String.Format("{0:#,###}", ((float)(iFileSize/1024)).ToString()) + " KB";
+                    return String.Format("{0:#,###}", (float)(iFileSize/1024)) + " KB";
                 }
                 else
                 {
@@ -359,7 +360,8 @@ namespace IxveTix
                 strOutput += Char.ToUpper(substring[0]);
                 strOutput += substring.Substring(1, substring.Length - 1) + ' ';
             }
-            return strOutput;
+            /* Without the space added after the last word */
+            return strOutput.Remove(strOutput.Length - 1);
         }
 
         public string FilterData(string _inputdata, string _obscenitylist, char _filterchar)

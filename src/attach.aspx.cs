@@ -156,7 +156,7 @@ namespace IxveTix {
 		public void deleteItem(Object src, DataGridCommandEventArgs e) {
 			Posting.AttachmentDelete((int) dgAttachments.DataKeys[e.Item.ItemIndex]);
 			try {
-				File.Delete(AttachmentFilePath(e.Item.Cells[0].Text));
+				File.Delete(AttachmentFilePath(Server.HtmlDecode(e.Item.Cells[0].Text))); // the cell shows the name encoded
 			}
 			catch {}
 		}
@@ -165,7 +165,7 @@ namespace IxveTix {
 		public void dgAttachments_ItemDataBound(object src, DataGridItemEventArgs e) {
 			if (e.Item.ItemType != ListItemType.Header && e.Item.ItemType != ListItemType.Footer) {
 				LinkButton delButton = (LinkButton) e.Item.Cells[e.Item.Cells.Count-1].Controls[0];
-				delButton.Attributes.Add("onclick", "return confirmDelete('" + DataBinder.Eval(e.Item.DataItem, "Name") + "');");
+				delButton.Attributes.Add("onclick", "return confirmDelete('" + HttpUtility.JavaScriptStringEncode(DataBinder.Eval(e.Item.DataItem, "Name").ToString()) + "');");
 			}
 		}
 		
@@ -205,16 +205,16 @@ namespace IxveTix {
 					string filterExtensions = cBBS_Details.FileExtensions;
 					string fileExtension = Path.GetExtension(myFile.FileName).ToLower();
 					
-					filterExtensions = "," + "." + filterExtensions.Replace(",",",.").ToLower();
+					filterExtensions = "," + "." + filterExtensions.Replace(",",",.").ToLower() + ",";
 					
 					switch (cBBS_Details.Attachments) {
 						case 1:
-							if (filterExtensions.IndexOf("," + fileExtension) != -1) {
+							if (filterExtensions.IndexOf("," + fileExtension + ",") != -1) {
 								isValidFile = false;
 							}
 							break;
 						case 2:
-							if (filterExtensions.IndexOf("," + fileExtension) == -1) {
+							if (filterExtensions.IndexOf("," + fileExtension + ",") == -1) {
 								isValidFile = false;
 							}
 							break;
@@ -226,7 +226,7 @@ namespace IxveTix {
 					}
 					
 					byte[] myData = new Byte[nFileLen];
-					myFile.InputStream.Read(myData,0,nFileLen);
+					myData = new BinaryReader(myFile.InputStream).ReadBytes(nFileLen);
 					
 					string attachmentName = Path.GetFileName(myFile.FileName);
 					

@@ -34,8 +34,8 @@ namespace IxveTix
 			}
 			catch{}
  
-			//Must be logged in to delete
-			if(User.Identity.IsAuthenticated)
+			//Only an administrator deletes (the delete links are shown to administrators only)
+			if(User.Identity.IsAuthenticated && ActiveUserInfoSerializer.Deserialize(User.Identity.Name).IsAdmin)
 			{
 				try
 				{
@@ -65,7 +65,7 @@ namespace IxveTix
 				catch(Exception ex)
 				{
 					lblError.Text = "There was an error deleting the requested topic. Details follow: <br><br>" + ex.Message;
-					Response.End();
+					return;
 				}
 			}
 

@@ -26,7 +26,7 @@ namespace IxveTix
 
 		private void Page_PreRender(object sender, System.EventArgs e)
 		{
-			if(totalPages != 1)
+			if(totalPages > 1)
 			{
 				pnlPager.Visible = true;
 				this.ddlCurrentPage.Items.Clear();

@@ -194,8 +194,8 @@ namespace IxveTix
 					HttpCookie Cookie = Request.Cookies["cbdotnet"];
 					if(Cookie != null)
 					{
-						this.txtAuthor.Text = Cookie.Values["Author"].ToString();
-						this.txtAuthorEmail.Text = Cookie.Values["AuthorEmail"].ToString();
+						this.txtAuthor.Text = Server.HtmlDecode(Cookie.Values["Author"].ToString());
+						this.txtAuthorEmail.Text = Server.HtmlDecode(Cookie.Values["AuthorEmail"].ToString());
 					}
 				}
 				catch
@@ -426,6 +426,12 @@ namespace IxveTix
 				CBBS_Components_BBSDetails bbs =
 					bbsDB.GetForumDetails(cBBSID,LoggedInUser.UserID);
 
+				// The rights checked when the form was opened hold for the post itself too
+				if((tID != 0 && !bbs.SecurityPostReply) || (tID == 0 && !bbs.SecurityPostTopic) || (bbs.SecureToPost && !Context.User.Identity.IsAuthenticated))
+				{
+					Response.Redirect(System.Configuration.ConfigurationSettings.AppSettings.Get("lnkHome"));
+				}
+
 				cBBS_TopicsAndReplies.CBBSID = cBBSID;
 				cBBS_TopicsAndReplies.ParentID = tID;
 				cBBS_TopicsAndReplies.ReplyParentId = replyParentId;
@@ -517,9 +523,9 @@ namespace IxveTix
 							
 							if(bbs.NotifyAddresses!="")
 							{
-								bbs.NotifyAddresses = bbs.NotifyAddresses.Replace(";", ",") + ",";
-								if(LoggedInUser.Email != "") bbs.NotifyAddresses = bbs.NotifyAddresses.Replace(LoggedInUser.Email + ",","");
-								bbs.NotifyAddresses = bbs.NotifyAddresses.TrimEnd(',');
+								bbs.NotifyAddresses = "," + bbs.NotifyAddresses.Replace(";", ",") + ",";
+								if(LoggedInUser.Email != "") bbs.NotifyAddresses = bbs.NotifyAddresses.Replace("," + LoggedInUser.Email + ",",",");
+								bbs.NotifyAddresses = bbs.NotifyAddresses.Trim(',');
 								m.Bcc = bbs.NotifyAddresses.Replace(",",";");
 								m.Subject = System.Configuration.ConfigurationSettings.AppSettings["PageTitle"] + " - new topic notification.";
 								m.Body = "<font face='Verdana, Arial' size='2'>A new topic entitled <b>"

@@ -177,6 +177,9 @@ namespace IxveTix.Tests
 			Assert.Equal(1, rows());
 			Assert.Contains("<b><a href='adduser.aspx?uid=" + first + "'>", b.Html);
 			Assert.Contains("Renamed " + prefix, b.Html);
+			b.Post("btnClearSearh").Post("btnSearch", "txtSearchCriteria", prefix + "none"); // no match: no pager
+			Assert.Equal(0, rows());
+			Assert.False(b.Shows("ddlCurrentPage"));
 
 			b.Get(A + "userlist.aspx").Post("btnSearch", "txtSearchCriteria", prefix + "u0");
 			var ids = Regex.Matches(b.Html, @"name=""delete"" value='(\d+)'").Cast<Match>().Select(m => m.Groups[1].Value).ToList();

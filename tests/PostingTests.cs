@@ -47,17 +47,17 @@ namespace IxveTix.Tests
 		public void NewTopic_ByVisitor_IsListedAndMailedToEveryNotifyAddress()
 		{
 			string id = Uid(), title = "Topic " + id;
-			int f = Forum("Posting " + id, notify: "a" + id + "@localhost;admin@localhost;b" + id + "@localhost");
+			int f = Forum("Posting " + id, notify: "a" + id + "@localhost;admin@localhost;b" + id + "@localhost;xadmin@localhost");
 			var since = DateTime.UtcNow;
 			var b = new Browser();
 			Topic(b, f, title, Visitor);
 			Assert.Contains(title, b.Html);
 			string mail = SiteFixture.MailsSince(since).Single(m => m.Contains(title));
 			Assert.Contains("new topic notification", mail);
-			Assert.Matches("X-RcptTo: a" + id + "@localhost, admin@localhost, b" + id + "@localhost", mail);
-			// the poster's own address is left out
+			Assert.Matches("X-RcptTo: a" + id + "@localhost, admin@localhost, b" + id + "@localhost, xadmin@localhost", mail);
+			// the poster's own address is left out, and only that whole address
 			Topic(new Browser().LogIn("admin", "admin"), f, "Admin " + title);
-			Assert.Matches("X-RcptTo: a" + id + "@localhost, b" + id + "@localhost\\s", SiteFixture.MailsSince(since).Single(m => m.Contains("Admin " + title)));
+			Assert.Matches("X-RcptTo: a" + id + "@localhost, b" + id + "@localhost, xadmin@localhost\\s", SiteFixture.MailsSince(since).Single(m => m.Contains("Admin " + title)));
 		}
 
 		[Fact]
@@ -121,20 +121,21 @@ namespace IxveTix.Tests
 			var popup = new Browser().Get("attach.aspx?aid=" + aid + "&cbbsid=" + f);
 			Assert.Contains(".txt .gif", popup.Html);
 
-			foreach (var refused in new[] { Tuple.Create("run.exe", 10), Tuple.Create("big.txt", 2000) })
+			foreach (var refused in new[] { Tuple.Create("run.exe", 10), Tuple.Create("big.txt", 2000), Tuple.Create("part.tx", 10), Tuple.Create("none", 10) })
 			{
 				popup.Upload("btnAttach", "uploadFile", refused.Item1, new byte[refused.Item2]);
 				Assert.True(popup.Shows("lblInvalidFile"), refused.Item1);
 			}
 			popup.Upload("btnAttach", "uploadFile", "keep.txt", Encoding.ASCII.GetBytes("kept " + id));
-			popup.Upload("btnAttach", "uploadFile", "drop.txt", Encoding.ASCII.GetBytes("dropped"));
+			popup.Upload("btnAttach", "uploadFile", "o'drop.txt", Encoding.ASCII.GetBytes("dropped"));
 			Assert.False(popup.Shows("lblInvalidFile"));
+			Assert.Contains("confirmDelete(&#39;o\\u0027drop.txt&#39;)", popup.Html);
 			Assert.Contains("updateAttachmentCount(2,self.opener)", popup.Html);
 			Assert.Equal("kept " + id, new Browser().Get("cbbs_attachments/" + aid + "/keep.txt").Html);
 
 			popup.PostBack(Regex.Match(popup.Html, "drop.txt</td>.*?__doPostBack\\(&#39;([^&]*)&#39;", RegexOptions.Singleline).Groups[1].Value);
 			Assert.DoesNotContain("drop.txt", popup.Html);
-			Assert.False(File.Exists(Path.Combine(SiteFixture.SrcDir, "cbbs_attachments", aid, "drop.txt")));
+			Assert.False(File.Exists(Path.Combine(SiteFixture.SrcDir, "cbbs_attachments", aid, "o'drop.txt")));
 
 			b.Post("btnPost", "txtTitle", title, "txtMessage", "See attached", "txtAuthor", "Ann", "txtAuthorEmail", "ann@example.com");
 			int tid = int.Parse(Regex.Match(b.Html, "tid=(\\d+)'>[^<]*" + title).Groups[1].Value);
@@ -209,8 +210,14 @@ namespace IxveTix.Tests
 		[Fact]
 		public void SecureToPostBoard_SendsAVisitorToLogin()
 		{
-			int f = Forum("Posting secure " + Uid(), security: 1);
+			string id = Uid();
+			int f = Forum("Posting secure " + id, security: 1);
 			Assert.Contains("login.aspx", new Browser().Get("post.aspx?cbbsid=" + f).Url);
+			// nor does the form of an open board, sent to this board's address, post there
+			var b = new Browser().Get("post.aspx?cbbsid=" + Forum("Posting open " + id));
+			b.Html = Regex.Replace(b.Html, "(<form[^>]*action=\"[^\"]*cbbsid=)\\d+", "${1}" + f);
+			b.Post("btnPost", new[] { "txtTitle", "Sneaked " + id, "txtMessage", "x" }.Concat(Visitor).ToArray());
+			Assert.DoesNotContain("Sneaked " + id, b.Get("topics.aspx?cbbsid=" + f).Html);
 		}
 	}
 }

@@ -39,6 +39,7 @@ namespace IxveTix.Tests
         [InlineData("(https://a.example) and ftp://b.example", true,
             "(<a href='https://a.example' target='T'>https://a.example</a>) and <a href='ftp://b.example' target='T'>ftp://b.example</a>")]
         [InlineData("go to www.a.co now", true, "go to www.a.co now")]
+        [InlineData("see http://example.com/a'b now", true, "see <a href='http://example.com/a%27b' target='T'>http://example.com/a'b</a> now")]
         public void LinkURLs_links_web_addresses(string text, bool showImages, string expected)
         {
             Assert.Equal(expected, strings.LinkURLs(text, "T", showImages));
@@ -51,6 +52,7 @@ namespace IxveTix.Tests
         [InlineData("joe@@example.com", "joe@@example.com")]
         [InlineData("@joe.example.com", "@joe.example.com")]
         [InlineData("joe@localhost", "joe@localhost")]
+        [InlineData("mail o'joe@example.com", "mail <a href='mailto:o%27joe@example.com'>o'joe@example.com</a>")]
         public void LinkEmailAddresses_links_plausible_addresses(string text, string expected)
         {
             Assert.Equal(expected, strings.LinkEmailAddresses(text));
@@ -69,7 +71,7 @@ namespace IxveTix.Tests
         [Theory]
         [InlineData("1023", "1023 bytes")]
         [InlineData("1536", "1 KB")]
-        [InlineData("1048575", "1023 KB")]
+        [InlineData("1048575", "1,023 KB")]
         [InlineData("1572864", "1.5 MB")]
         [InlineData("2000000", "1.91 MB")]
         [InlineData("1.2mb", "")]
@@ -88,11 +90,10 @@ namespace IxveTix.Tests
             Assert.Equal(expected, InvariantCulture(() => strings.FormatFileSizeFromKb(kb)));
         }
 
-        // The code appends a space after every word; only the casing is the rule.
         [Fact]
         public void ProperCase_capitalises_each_word()
         {
-            Assert.Equal("John Mcdonald", strings.ProperCase("jOHN mcDONALD").TrimEnd());
+            Assert.Equal("John Mcdonald", strings.ProperCase("jOHN mcDONALD"));
         }
 
         [Fact]

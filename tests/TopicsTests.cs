@@ -107,6 +107,8 @@ namespace IxveTix.Tests
 			a.Get("deltopic.aspx?cbbsid=" + f + "&tid=" + tid + "&pid=" + first);
 			Assert.Equal(new[] { "0:fourth", "0:second", "1:third" }, Thread(a));
 			new Browser().Get("deltopic.aspx?cbbsid=" + f + "&tid=" + tid);
+			fx.Sql("INSERT INTO cbbs_users (Username, Password, Activated) VALUES ('m" + u + "', 'pw', 1)");
+			new Browser().LogIn("m" + u, "pw").Get("deltopic.aspx?cbbsid=" + f + "&tid=" + tid); // a member who is no administrator
 			Assert.Contains("Root " + u, a.Get("topics.aspx?cbbsid=" + f).Html);
 			a.Get("deltopic.aspx?cbbsid=" + f + "&tid=" + tid);
 			Assert.Contains("topics.aspx", a.Url);
