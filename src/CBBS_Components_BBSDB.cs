@@ -198,6 +198,9 @@ namespace IxveTix {
 				// opened above.
 				forumDetails.FixedTopicList = SetSections(myCommand);
 			}
+			else {
+				myConnection.Close();
+			}
 			return forumDetails;
 		}
 

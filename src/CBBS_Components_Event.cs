@@ -337,7 +337,7 @@ namespace IxveTix
 
             myConnection.Open();
 
-            SqlDataReader drEventDetails = myCommand.ExecuteReader(CommandBehavior.Default);
+            SqlDataReader drEventDetails = myCommand.ExecuteReader(CommandBehavior.CloseConnection);
 
             while (drEventDetails.Read())
             {

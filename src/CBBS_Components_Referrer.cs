@@ -152,11 +152,14 @@ namespace IxveTix
 
             myConnection.Open();
 
-            SqlDataReader drResult = myCommand.ExecuteReader(CommandBehavior.Default);
+            SqlDataReader drResult = myCommand.ExecuteReader(CommandBehavior.CloseConnection);
 
             while (drResult.Read())
             {
                 if (!drResult.IsDBNull(1)) { Name = drResult.GetString(1); }
+                if (!drResult.IsDBNull(2)) { Website = drResult.GetString(2); }
+                if (!drResult.IsDBNull(3)) { ContactEmail = drResult.GetString(3); }
+                if (!drResult.IsDBNull(4)) { ContactTel = drResult.GetString(4); }
             }
             drResult.Close();
         }

@@ -98,12 +98,12 @@ namespace IxveTix
 			{
 				itemDepth = (int)DataBinder.Eval(item, "DataItem.Depth");
 			}
-			string itemTitle = ((string)DataBinder.Eval(item, "DataItem.Title")).Trim();
+			string itemTitle = "";
 			if (DataBinder.Eval(item, "DataItem.Title") != DBNull.Value)
 			{
 				itemTitle = ((string)DataBinder.Eval(item, "DataItem.Title")).Trim();
 			}
-			string itemSubtitle = ((string)DataBinder.Eval(item, "DataItem.Subtitle")).Trim();
+			string itemSubtitle = "";
 			if (DataBinder.Eval(item, "DataItem.Subtitle") != DBNull.Value)
 			{
 				itemSubtitle = ((string)DataBinder.Eval(item, "DataItem.Subtitle")).Trim();

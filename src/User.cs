@@ -91,8 +91,10 @@ namespace IxveTix
 				objCmd.Parameters["@Search"].Value = searchCriteria;
 			}
 			
-			// Execute the command
+			// Execute the command; the grid reads every row, and the reader then closes the connection
 			objConn.Open();
+			dgUserList.DataSource = objCmd.ExecuteReader(CommandBehavior.CloseConnection);
+			dgUserList.DataBind();
 		}
 		
 	
