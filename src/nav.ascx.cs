@@ -131,6 +131,8 @@ namespace IxveTix
       {
         Response.Redirect("../" + System.Configuration.ConfigurationSettings.AppSettings["LnkHome"]);
       }
+      // The session's key that the admin pages' own action links carry, and without which they act on nothing
+      if(Session["AdminKey"] == null) Session["AdminKey"] = System.Guid.NewGuid().ToString("N");
     }
 
     private void lnkForums_Click(object sender, System.EventArgs e)

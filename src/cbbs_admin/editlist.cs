@@ -7,7 +7,6 @@ namespace IxveTix.cbbs_admin{using System;using System.Data;using System.Data.Sq
 		CBBS_Components_BBSDB cBBS_DB = new CBBS_Components_BBSDB();
 		// Reordering and deleting go only with the key of this session that the page's own links carry,
 		// not from another site's link or image
-		if(Session["AdminKey"] == null) Session["AdminKey"] = Guid.NewGuid().ToString("N");
 		Key = (string)Session["AdminKey"];
 		if (Request.QueryString["key"] == Key)
 		{

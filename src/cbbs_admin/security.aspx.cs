@@ -62,7 +62,6 @@ namespace IxveTix.cbbs_admin{
 			SearchBox.Filter = CBBS_UserListFilter;
 			// The actions in the address run once, when it is opened, not again on the page's own postbacks,
 			// and only with the key of this session that the page's own links carry, not from another site's link
-			if(Session["AdminKey"] == null) Session["AdminKey"] = Guid.NewGuid().ToString("N");
 			Key = (string)Session["AdminKey"];
 			if(IsPostBack || Request.QueryString["key"] != Key) return;
 
