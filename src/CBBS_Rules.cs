@@ -12,7 +12,6 @@ namespace IxveTix
 		protected System.Web.UI.WebControls.HyperLink lnkCloseWindow;
 		int		cBBSID;
 
-		#region Step One: Add Event Handler
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			
@@ -34,7 +33,6 @@ namespace IxveTix
 			lblRules.Text	= CBBS_BBSDetails.Rules;
 
 		}
-		#endregion
 
 		#region Web Form Designer generated code
 		override protected void OnInit(EventArgs e)

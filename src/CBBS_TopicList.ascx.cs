@@ -44,7 +44,6 @@ namespace IxveTix
 		protected System.Web.UI.WebControls.HyperLink		lnkGroupMembers;
 		protected System.Web.UI.WebControls.HyperLink		lnkResourceArchive;
 
-		#region Step One: Add Event Handler
 		private void Page_Load(object sender, System.EventArgs e)
 		{			
 			LoggedInUser	= new CBBS_Components_ActiveUser();
@@ -180,7 +179,6 @@ namespace IxveTix
 			FilterSummaryControl.Filter = CBBS_TopicFilter;
 			
 		}
-		#endregion
 
 		private void Page_PreRender(object sender, System.EventArgs e)
 		{

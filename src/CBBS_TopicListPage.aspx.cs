@@ -8,11 +8,9 @@ namespace IxveTix
 
 	public class topiclistpage : System.Web.UI.Page
 	{
-		#region Step One: Add Event Handler
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 		}
-		#endregion
 
 		#region Web Form Designer generated code
 		override protected void OnInit(EventArgs e)
