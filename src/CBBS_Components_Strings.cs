@@ -160,20 +160,20 @@ namespace IxveTix
                 if (sourceLen > 8)
                 {
                     /* A quote would end the attribute the address is written into */
-                    string javascript = source.Replace("'", "%27");
+                    string href = source.Replace("'", "%27");
                     if (source.ToUpper().Substring(0, 4) == "WWW.")
-                        javascript = "http://" + javascript;
+                        href = "http://" + href;
 
                     string newLinkedURL = "";
                     if (showimages)
                     {
                         if (source.ToUpper().EndsWith(".GIF") || source.ToUpper().EndsWith(".JPG"))
-                            newLinkedURL = String.Format("<img src='{0}' target='{1}'>", javascript, target);
+                            newLinkedURL = String.Format("<img src='{0}' target='{1}'>", href, target);
                         else
-                            newLinkedURL = String.Format("<a href='{0}' target='{1}'>{2}</a>", javascript, target, source);
+                            newLinkedURL = String.Format("<a href='{0}' target='{1}'>{2}</a>", href, target, source);
                     }
                     else
-                        newLinkedURL = String.Format("<a href='{0}' target='{1}'>{2}</a>", javascript, target, source);
+                        newLinkedURL = String.Format("<a href='{0}' target='{1}'>{2}</a>", href, target, source);
 
                     sourceText = sourceText.Remove(pos, sourceLen);
                     sourceText = sourceText.Insert(pos, newLinkedURL);
@@ -192,7 +192,7 @@ namespace IxveTix
         {
             linkType = linkType.ToUpper();
 
-            int foundPos = 0, nextSpacePos = 0, mess = 0;
+            int foundPos = 0, nextSpacePos = 0, urlLength = 0;
             string foundURL = "";
 
             do
@@ -201,12 +201,12 @@ namespace IxveTix
                 if (foundPos != -1)
                 {
                     nextSpacePos = workingSourceText.IndexOf(" ", foundPos);
-                    mess = nextSpacePos - foundPos;
-                    foundURL = sourceText.Substring(foundPos, mess);
-                    workingSourceText = workingSourceText.Remove(foundPos, mess);
+                    urlLength = nextSpacePos - foundPos;
+                    foundURL = sourceText.Substring(foundPos, urlLength);
+                    workingSourceText = workingSourceText.Remove(foundPos, urlLength);
                     /* This bit is very important - if it isn't there, it will loop. It is needed even
                      * though we are working with a copy of the string. */
-                    workingSourceText = workingSourceText.Insert(foundPos, this.BlankSpace(mess));
+                    workingSourceText = workingSourceText.Insert(foundPos, this.BlankSpace(urlLength));
                     links[foundPos] = foundURL;
                     foundPos++;
                 }
@@ -257,9 +257,9 @@ namespace IxveTix
 
         private void FindEmailAddresses(ref SortedList emailAddresses, ref string sourceText, ref string workingSourceText)
         {
-            int lastSpacePosition = 0, nextSpacePos = 0, mess = 0;
+            int lastSpacePosition = 0, nextSpacePos = 0, addressLength = 0;
             int foundPos = 0;
-            string foundURL = "";
+            string foundAddress = "";
 
             do
             {
@@ -269,9 +269,9 @@ namespace IxveTix
                     lastSpacePosition = workingSourceText.LastIndexOf(" ", foundPos);
                     lastSpacePosition++; /* Start one more character on */
                     nextSpacePos = workingSourceText.IndexOf(" ", foundPos);
-                    mess = nextSpacePos - lastSpacePosition;
-                    foundURL = sourceText.Substring(lastSpacePosition, mess);
-                    emailAddresses[lastSpacePosition] = foundURL;
+                    addressLength = nextSpacePos - lastSpacePosition;
+                    foundAddress = sourceText.Substring(lastSpacePosition, addressLength);
+                    emailAddresses[lastSpacePosition] = foundAddress;
                     foundPos++;
                 }
             } while (foundPos != -1);
@@ -317,7 +317,7 @@ namespace IxveTix
                 else
                 {
                     // megabytes, rounded to two decimal places
-                    return String.Format("{0:#.##}", Math.Round((float)(iFileSize / 1024f / 1024f), 2).ToString() ) + " MB";
+                    return String.Format("{0:#.##}", Math.Round(iFileSize / 1024f / 1024f, 2).ToString() ) + " MB";
                 }
             }
             catch

@@ -329,12 +329,12 @@ namespace IxveTix
 			objCmd.Parameters["@Activated"].Value			=	System.DBNull.Value;
 
 
-			bool objReader = this.loadDetails(objConn, objCmd);
+			bool userFound = this.loadDetails(objConn, objCmd);
 
 			this.RequiresActivation	=	(bool)objCmd.Parameters["@RequiresActivation"].Value;
 			this.Activated			=	(bool)objCmd.Parameters["@Activated"].Value;
 
-			return objReader;
+			return userFound;
 		}
 		
 		public bool DeleteUser()

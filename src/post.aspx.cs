@@ -252,8 +252,7 @@ namespace IxveTix
 						}
 						else 
 						{
-							System.Guid g = System.Guid.NewGuid();
-							lblAttachmentsId.Text = g.ToString().Replace("-","");
+							lblAttachmentsId.Text = System.Guid.NewGuid().ToString().Replace("-","");
 
 							Page.RegisterStartupScript("UpdateAttachmentCount","<script language='Javascript'><!--\n " +
 								"updateAttachmentCount(0,this); \n" +
@@ -263,8 +262,7 @@ namespace IxveTix
 					}
 					else
 					{
-						System.Guid g = System.Guid.NewGuid();
-						lblAttachmentsId.Text = g.ToString().Replace("-","");
+						lblAttachmentsId.Text = System.Guid.NewGuid().ToString().Replace("-","");
 
 						Page.RegisterStartupScript("UpdateAttachmentCount","<script language='Javascript'><!--\n " +
 							"updateAttachmentCount(0,this); \n" +
