@@ -25,9 +25,9 @@ namespace IxveTix {
 				ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand myCommand = new SqlCommand("cbbs_BBSSettings", myConnection);
 			myCommand.CommandType = CommandType.StoredProcedure;
-			SqlParameter parNewsId = new SqlParameter("@CBBSID", SqlDbType.Int, 4);
-			parNewsId.Value = cBBSID;
-			myCommand.Parameters.Add(parNewsId);
+			SqlParameter parCbbsId = new SqlParameter("@CBBSID", SqlDbType.Int, 4);
+			parCbbsId.Value = cBBSID;
+			myCommand.Parameters.Add(parCbbsId);
 			SqlParameter paraUserId = new SqlParameter("@UserId", SqlDbType.Int, 4); //to support private Bulletin Board
 			paraUserId.Value=userId;
 			myCommand.Parameters.Add(paraUserId);
@@ -225,9 +225,9 @@ namespace IxveTix {
 				ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand myCommand = new SqlCommand("cbbs_GroupUserList", myConnection);
 			myCommand.CommandType = CommandType.StoredProcedure;
-			SqlParameter parNewsId = new SqlParameter("@CBBSID", SqlDbType.Int, 4);
-			parNewsId.Value = cBBSID;
-			myCommand.Parameters.Add(parNewsId);			
+			SqlParameter parCbbsId = new SqlParameter("@CBBSID", SqlDbType.Int, 4);
+			parCbbsId.Value = cBBSID;
+			myCommand.Parameters.Add(parCbbsId);			
 			myConnection.Open();
 			return myCommand.ExecuteReader(CommandBehavior.CloseConnection);
 		}
@@ -797,7 +797,7 @@ namespace IxveTix {
 			myConnection.Close();
 		}
 		//---Group Security---Toggle Group Security Right-!>
-		public void ToggleSecurity(int securityId, string username) {
+		public void ToggleSecurity(int securityId, string right) {
 			
 			SqlConnection myConnection = new SqlConnection(
 				ConfigurationSettings.AppSettings["ConnectionString"]);
@@ -808,8 +808,7 @@ namespace IxveTix {
 			myCommand.Parameters.Add( new SqlParameter( "@Right",SqlDbType.VarChar, 20));
 			
 			myCommand.Parameters["@SecurityId"].Value = securityId;
-			// The username argument is what gets passed as @Right.
-			myCommand.Parameters["@Right"].Value = username;
+			myCommand.Parameters["@Right"].Value = right;
 			
 			myConnection.Open();
 			myCommand.ExecuteNonQuery();

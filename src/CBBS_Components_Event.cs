@@ -297,9 +297,7 @@ namespace IxveTix
         public string DaySuffix(int day)
         {
 
-            int day_num = day;
-
-            switch (day_num)
+            switch (day)
             {
                 case 1:
                     return (day.ToString() + "st");

@@ -46,9 +46,9 @@ namespace IxveTix
             myCommand.CommandText = "cbbs_AddReferrer";
 
             /* Name */
-            SqlParameter paramTitle = new SqlParameter("@Name", SqlDbType.NVarChar, 200);
-            paramTitle.Value = Name;
-            myCommand.Parameters.Add(paramTitle);
+            SqlParameter paramName = new SqlParameter("@Name", SqlDbType.NVarChar, 200);
+            paramName.Value = Name;
+            myCommand.Parameters.Add(paramName);
 
             /* Website */
             SqlParameter paramWebsite = new SqlParameter("@Website", SqlDbType.NVarChar, 200);
@@ -111,9 +111,9 @@ namespace IxveTix
             myCommand.Parameters.Add(paramReferrerId);
 
             /* Name */
-            SqlParameter paramTitle = new SqlParameter("@Name", SqlDbType.NVarChar, 200);
-            paramTitle.Value = Name;
-            myCommand.Parameters.Add(paramTitle);
+            SqlParameter paramName = new SqlParameter("@Name", SqlDbType.NVarChar, 200);
+            paramName.Value = Name;
+            myCommand.Parameters.Add(paramName);
 
             /* Website */
             SqlParameter paramWebsite = new SqlParameter("@Website", SqlDbType.NVarChar, 200);

@@ -85,8 +85,7 @@ namespace IxveTix
 			string itemPostId = "";
 			if (DataBinder.Eval(item, "DataItem.PostID") != DBNull.Value)
 			{
-				int postIdValue = (int)DataBinder.Eval(item, "DataItem.PostID");
-				itemPostId = postIdValue.ToString();
+				itemPostId = ((int)DataBinder.Eval(item, "DataItem.PostID")).ToString();
 			}
 			int itemParentId = 0;
 			if (DataBinder.Eval(item, "DataItem.ParentId") != DBNull.Value)
@@ -205,7 +204,6 @@ namespace IxveTix
 						ConfigurationSettings.AppSettings.Get("lnkReplies")
 					});
 					html += string.Format("<table align='center' class='{2}' border='0' cellpadding='3' cellspacing='0' id='cshort{0}' style='' width='100%'><tr><td><p>{1}</p></td></tr></table>", itemPostId, itemPreview, previewCssClass);
-					string fullBodyExpandingTable = html;
 					string fullBodyFormat = "<table align='center' class='{2}' border='0' cellpadding='3' cellspacing='0' id='c{0}' style='DISPLAY: none' width='100%'><tr><td><p>{1}{3}</p></td></tr><tr><td><table border='0' cellpadding='0' cellspacing='0' width='100%'><tr><td align='left' valign='bottom'>{4}</td><td align='right' valign='bottom'><a href='{6}?cbbsid={5}&tid={0}&rpid={0}&tlist=true'><img src='cbbs_images/btnaddreply.gif' border='0' hspace='2'></a><a href='{7}?cbbsid={5}&tid={0}'><img src='cbbs_images/btnviewreplies.gif' border='0' hspace='2'></a></td></tr></table></td></tr></table>";
 					object[] fullBodyArgs = new object[8];
 					fullBodyArgs[0] = itemPostId;
@@ -216,21 +214,14 @@ namespace IxveTix
 					fullBodyArgs[5] = cBBSID.ToString();
 					fullBodyArgs[6] = ConfigurationSettings.AppSettings.Get("lnkPost");
 					fullBodyArgs[7] = ConfigurationSettings.AppSettings.Get("lnkReplies");
-					html = fullBodyExpandingTable + string.Format(fullBodyFormat, fullBodyArgs);
+					html += string.Format(fullBodyFormat, fullBodyArgs);
 				}
 				else
 				{
 					html = "<table border=0 cellpadding=0 cellspacing=0 width='100%'><tr><td valign=Top>";
 					if (itemDepth >= 0)
 					{
-						string indentPrefix = html;
-						html = string.Concat(new object[]
-						{
-							indentPrefix,
-							"<img src='cbbs_images/spacer.gif' width='",
-							16 * itemDepth,
-							"' height='16'>"
-						});
+						html += "<img src='cbbs_images/spacer.gif' width='" + 16 * itemDepth + "' height='16'>";
 						html += "<img src='cbbs_images/child.gif' width='16' height='16'>";
 					}
 					html += "</td><td width='100%'>";
@@ -238,11 +229,8 @@ namespace IxveTix
 					if (this.ForumDetails.Threaded && this.ForumDetails.SecurityPostReply)
 					{
 						string postPage = ConfigurationSettings.AppSettings["LnkPost"].ToLower();
-						string anchorStart = "<a href='";
-						string anchorPage = postPage;
-						addReplyLink = anchorStart + anchorPage + "?cbbsid=" + cBBSID.ToString() + "&tid=" + itemParentId.ToString() + "&rpid=" + itemPostId + "'>" + "<img src='cbbs_images/btnaddreply.gif' hspace='2' border='0'></a>";
+						addReplyLink = "<a href='" + postPage + "?cbbsid=" + cBBSID.ToString() + "&tid=" + itemParentId.ToString() + "&rpid=" + itemPostId + "'>" + "<img src='cbbs_images/btnaddreply.gif' hspace='2' border='0'></a>";
 					}
-					string headerPrefix = html;
 					string headerFormat = "<table align=center border=0 cellpadding=3 cellspacing=0 class={5}><tr><td width='100%' valign=Top><p><a href='#nowhere' onclick='ExpandSection(c{0}, img{0});'><img border='0' width='15' height='15' hspace='0' name='img{0}' src='cbbs_images/expand.gif' align='absmiddle'>{3}</a> - {4} - {1}{2}</p></td><td align=Left nowrap valign=Top>{6}{7}</td></tr></table>";
 					object[] headerArgs = new object[8];
 					headerArgs[0] = itemPostId;
@@ -253,8 +241,7 @@ namespace IxveTix
 					headerArgs[5] = headerCssClass;
 					headerArgs[6] = addReplyLink;
 					headerArgs[7] = this.OutputReplyAdminOptions(itemPostId, bIsAdmin, itemParentId, cBBSID);
-					html = headerPrefix + string.Format(headerFormat, headerArgs);
-					string bodyPrefix = html;
+					html += string.Format(headerFormat, headerArgs);
 					string bodyFormat = "<table align='center' class='{2}' border='0' cellpadding='3' cellspacing='0' id='c{0}' style='DISPLAY: none' width='100%'><tr><td><p>{1}{3}</p></td></tr><tr><td colspan='2'>{4}</td></tr></table>";
 					object[] bodyArgs = new object[6];
 					bodyArgs[0] = itemPostId;
@@ -263,7 +250,7 @@ namespace IxveTix
 					bodyArgs[3] = inlineImageHtml;
 					bodyArgs[4] = attachmentHtml;
 					bodyArgs[5] = cBBSID.ToString();
-					html = bodyPrefix + string.Format(bodyFormat, bodyArgs);
+					html += string.Format(bodyFormat, bodyArgs);
 					html += "</td></tr></table>";
 					if (sExpandCollapseAll == string.Empty)
 					{
@@ -291,14 +278,13 @@ namespace IxveTix
 			else
 			{
 				html = string.Format("<table align=center border=0 cellpadding=3 cellspacing=0 class={2} width=100%><tr><td><p>{0} - {1}</p></td></tr></table>", stringTools.OutputDateTime(dateTime), stringTools.OutputAuthor(itemAuthor, itemAuthorEmail, itemAuthenticatedAuthor, itemUserId, itemIsAnonymous, bIsAdmin, this.ForumDetails.CbbsId.ToString()), headerCssClass);
-				string replyPrefix = html;
 				string replyBodyFormat = "<table align=center border=0 cellpadding=3 cellspacing=0 class={1} width=100%><tr><td><p>{0}{2}{3}</p></td></tr></table>";
 				object[] replyBodyArgs = new object[4];
 				replyBodyArgs[0] = itemBody;
 				replyBodyArgs[1] = bodyCssClass;
 				replyBodyArgs[2] = inlineImageHtml;
 				replyBodyArgs[3] = attachmentHtml;
-				html = replyPrefix + string.Format(replyBodyFormat, replyBodyArgs);
+				html += string.Format(replyBodyFormat, replyBodyArgs);
 			}
 			return html;
 		}
@@ -480,14 +466,12 @@ namespace IxveTix
 		}
 		public string GetLinkedFormattedBody(string sBody)
 		{
-			string bodyText = sBody;
 			string linkTarget = null;
-			return this.GetLinkedFormattedBody(bodyText, out linkTarget);
+			return this.GetLinkedFormattedBody(sBody, out linkTarget);
 		}
 		public CBBS_Components_TopicsAndReplies SingleTopic(int tID, int userID)
 		{
-			string connectionString = ConfigurationSettings.AppSettings["ConnectionString"];
-			SqlConnection sqlConnection = new SqlConnection(connectionString);
+			SqlConnection sqlConnection = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand sqlCommand = new SqlCommand("cbbs_TopicDetails", sqlConnection);
 			sqlCommand.CommandType = CommandType.StoredProcedure;
 			SqlParameter topicIdParam = new SqlParameter("@TID", SqlDbType.Int, 4);
@@ -560,8 +544,7 @@ namespace IxveTix
 		}
 		public void SubscribeUnsubscribe(int tID, int userID)
 		{
-			string connectionString = ConfigurationSettings.AppSettings["ConnectionString"];
-			SqlConnection sqlConnection = new SqlConnection(connectionString);
+			SqlConnection sqlConnection = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand sqlCommand = new SqlCommand("cbbs_SubscribeToTopic", sqlConnection);
 			sqlCommand.CommandType = CommandType.StoredProcedure;
 			SqlParameter topicIdParam = new SqlParameter("@TID", SqlDbType.Int, 4);
@@ -576,8 +559,7 @@ namespace IxveTix
 		}
 		public int PopulateReplyList(int tID, bool desc, Repeater rptReplyList)
 		{
-			string connectionString = ConfigurationSettings.AppSettings["ConnectionString"];
-			SqlConnection sqlConnection = new SqlConnection(connectionString);
+			SqlConnection sqlConnection = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand sqlCommand = new SqlCommand("cbbs_Replies", sqlConnection);
 			sqlCommand.CommandType = CommandType.StoredProcedure;
 			sqlCommand.Parameters.Add(new SqlParameter("@TID", SqlDbType.Int, 4));
@@ -603,8 +585,7 @@ namespace IxveTix
 		}
 		public void AddPost()
 		{
-			string connectionString = ConfigurationSettings.AppSettings["ConnectionString"];
-			SqlConnection sqlConnection = new SqlConnection(connectionString);
+			SqlConnection sqlConnection = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand sqlCommand = new SqlCommand("cbbs_AddPost", sqlConnection);
 			sqlCommand.CommandType = CommandType.StoredProcedure;
 			SqlParameter bbsIdParam = new SqlParameter("@CBBSID", SqlDbType.Int, 4);
@@ -662,8 +643,7 @@ namespace IxveTix
 		}
 		public void UpdatePost()
 		{
-			string connectionString = ConfigurationSettings.AppSettings["ConnectionString"];
-			SqlConnection sqlConnection = new SqlConnection(connectionString);
+			SqlConnection sqlConnection = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand sqlCommand = new SqlCommand("cbbs_UpdatePost", sqlConnection);
 			sqlCommand.CommandType = CommandType.StoredProcedure;
 			SqlParameter postIdParam = new SqlParameter("@PostId", SqlDbType.Int, 4);
@@ -696,8 +676,7 @@ namespace IxveTix
 		}
 		public void MoveTopic()
 		{
-			string connectionString = ConfigurationSettings.AppSettings["ConnectionString"];
-			SqlConnection sqlConnection = new SqlConnection(connectionString);
+			SqlConnection sqlConnection = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand sqlCommand = new SqlCommand("cbbs_MoveTopic", sqlConnection);
 			sqlCommand.CommandType = CommandType.StoredProcedure;
 			SqlParameter topicIdParam = new SqlParameter("@TID", SqlDbType.Int, 4);
@@ -712,8 +691,7 @@ namespace IxveTix
 		}
 		public string TopicSubscribers(int userID)
 		{
-			string connectionString = ConfigurationSettings.AppSettings["ConnectionString"];
-			SqlConnection sqlConnection = new SqlConnection(connectionString);
+			SqlConnection sqlConnection = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand sqlCommand = new SqlCommand("cbbs_TopicSubscribers", sqlConnection);
 			sqlCommand.CommandType = CommandType.StoredProcedure;
 			SqlParameter topicIdParam = new SqlParameter("@TID", SqlDbType.Int, 4);
@@ -739,8 +717,7 @@ namespace IxveTix
 		}
 		public bool AttachFile(string attachmentsRef, string fileName, string size, string title, string description, bool archive)
 		{
-			string connectionString = ConfigurationSettings.AppSettings["ConnectionString"];
-			SqlConnection sqlConnection = new SqlConnection(connectionString);
+			SqlConnection sqlConnection = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand sqlCommand = new SqlCommand("cbbs_AddAttachment", sqlConnection);
 			sqlCommand.CommandType = CommandType.StoredProcedure;
 			SqlParameter refParam = new SqlParameter("@Ref", SqlDbType.UniqueIdentifier, 32);
@@ -789,8 +766,7 @@ namespace IxveTix
 		}
 		public bool AttachmentIncludeInArchive(int attachmentId, bool includeInArchive)
 		{
-			string connectionString = ConfigurationSettings.AppSettings["ConnectionString"];
-			SqlConnection sqlConnection = new SqlConnection(connectionString);
+			SqlConnection sqlConnection = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand sqlCommand = new SqlCommand("cbbs_IncludeInArchive", sqlConnection);
 			sqlCommand.CommandType = CommandType.StoredProcedure;
 			SqlParameter attachmentIdParam = new SqlParameter("@AttachmentId", SqlDbType.Int, 4);
@@ -813,8 +789,7 @@ namespace IxveTix
 		}
 		public int AttachmentCount(string attachmentsRef)
 		{
-			string connectionString = ConfigurationSettings.AppSettings["ConnectionString"];
-			SqlConnection sqlConnection = new SqlConnection(connectionString);
+			SqlConnection sqlConnection = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand sqlCommand = new SqlCommand("cbbs_AttachmentCount", sqlConnection);
 			sqlCommand.CommandType = CommandType.StoredProcedure;
 			SqlParameter refParam = new SqlParameter("@Ref", SqlDbType.UniqueIdentifier, 32);
@@ -831,8 +806,7 @@ namespace IxveTix
 		}
 		public void AttachmentDelete(int attachmentId)
 		{
-			string connectionString = ConfigurationSettings.AppSettings["ConnectionString"];
-			SqlConnection sqlConnection = new SqlConnection(connectionString);
+			SqlConnection sqlConnection = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand sqlCommand = new SqlCommand("cbbs_DeleteAttachment", sqlConnection);
 			sqlCommand.CommandType = CommandType.StoredProcedure;
 			SqlParameter attachmentIdParam = new SqlParameter("@AttachmentId", SqlDbType.Int, 4);
@@ -844,8 +818,7 @@ namespace IxveTix
 		}
 		public SqlDataReader AttachmentsList(string attachmentsRef)
 		{
-			string connectionString = ConfigurationSettings.AppSettings["ConnectionString"];
-			SqlConnection sqlConnection = new SqlConnection(connectionString);
+			SqlConnection sqlConnection = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
 			SqlCommand sqlCommand = new SqlCommand("cbbs_AttachmentsList", sqlConnection);
 			sqlCommand.CommandType = CommandType.StoredProcedure;
 			sqlCommand.Parameters.Add(new SqlParameter("@Ref", SqlDbType.UniqueIdentifier, 32));
