@@ -93,11 +93,11 @@ namespace IxveTix
 			
 			if(!(Context.User.Identity.IsAuthenticated) && (CBBS_BBSDetails.SecureToRead))
 			{
-				string cBBSName;
-				cBBSName		= "";
-				cBBSName		= "cboard=" + Server.UrlEncode(CBBS_BBSDetails.Title);
+				string loginQuery;
+				loginQuery		= "";
+				loginQuery		= "cboard=" + Server.UrlEncode(CBBS_BBSDetails.Title);
 				Response.Redirect(System.Configuration.ConfigurationSettings.AppSettings["LnkLogin"] 
-					+ "?" + cBBSName 
+					+ "?" + loginQuery 
 					+ "&security=read&ReturnUrl=" 
 					+ Server.UrlEncode(Request.Path + "?" + Request.ServerVariables["QUERY_STRING"]));
 			}

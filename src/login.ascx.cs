@@ -51,8 +51,8 @@ namespace IxveTix
 			{ 
 				lblLoggedOut.Visible = true; 
 			}
-			string s_Board=""; 
-			s_Board = Request.QueryString["topic"]; 
+			string s_Topic=""; 
+			s_Topic = Request.QueryString["topic"]; 
 			int iCBBSID=0; 
 			if (Request.QueryString["cbbsid"] != null) 
 			{ 
@@ -73,7 +73,7 @@ namespace IxveTix
 				Navigation.LinkCommentBoard(iCBBSID); 
 				if (iTID != 0) 
 				{ 
-					Navigation.Topic = Server.HtmlEncode(Server.HtmlDecode(s_Board)); // the subject comes as it is stored, encoded
+					Navigation.Topic = Server.HtmlEncode(Server.HtmlDecode(s_Topic)); // the subject comes as it is stored, encoded
 					Navigation.LinkTopicTitle (iCBBSID, iTID); 
 				} 
 			} 

@@ -225,8 +225,7 @@ namespace IxveTix {
                     //serialize LoggedInUser and write to auth cookie
                     //this is necessary when we change the name (as we don't have
                     //a db call per page view)
-                    string ticket = ActiveUserInfoSerializer.Serialize(LoggedInUser);
-                    FormsAuthentication.SetAuthCookie(ticket, LoggedInUser.PersistLogin);
+                    FormsAuthentication.SetAuthCookie(ActiveUserInfoSerializer.Serialize(LoggedInUser), LoggedInUser.PersistLogin);
                 }
                 else {
                     templateFile = Server.MapPath("cbbs_emailtemplates/newuser.htm");

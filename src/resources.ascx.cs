@@ -200,7 +200,6 @@ namespace IxveTix {
 
 		public string OutputFileDetails(int postId, int parentId, string fileTitle, string fileDescription) {
 			string tempReturnString = "";
-			string tempRepliesURL = "";
 			int tempTopicTID = 0;
 
 			if (parentId == 0) {
@@ -209,9 +208,8 @@ namespace IxveTix {
 				tempTopicTID = parentId;
 			}
 
-			tempRepliesURL = "<a href='" + ConfigurationSettings.AppSettings.Get("lnkReplies") + "?cbbsid=" + cBBS_Details.CbbsId + "&tid=" + tempTopicTID.ToString() + "'>";
+			tempReturnString = "<a href='" + ConfigurationSettings.AppSettings.Get("lnkReplies") + "?cbbsid=" + cBBS_Details.CbbsId + "&tid=" + tempTopicTID.ToString() + "'>";
 
-			tempReturnString = tempRepliesURL;
 			if (fileTitle == string.Empty) {
 				tempReturnString += "No title";
 			} else {

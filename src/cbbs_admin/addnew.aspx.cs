@@ -292,14 +292,14 @@ namespace IxveTix.cbbs_admin {
 
 					// Build notify address string - addresses stored as a string seperated
 					// by semi-colons
-					string noString = "";
+					string notifyString = "";
 					for (int i = 0; i < lstNotifyAddresses.Items.Count; i++) {
-						if (noString.Length + lstNotifyAddresses.Items[i].Text.Length < 300) {
-							noString += lstNotifyAddresses.Items[i].Text;
-							if (i != this.lstNotifyAddresses.Items.Count - 1) noString += ";";
+						if (notifyString.Length + lstNotifyAddresses.Items[i].Text.Length < 300) {
+							notifyString += lstNotifyAddresses.Items[i].Text;
+							if (i != this.lstNotifyAddresses.Items.Count - 1) notifyString += ";";
 						}
 					}
-					forum.NotifyAddresses = noString;
+					forum.NotifyAddresses = notifyString;
 					// If ID = 0, it's a new forum, else edit existing
 					if (forum.CbbsId == 0) {
 						forumDb.AddNewForum(forum);

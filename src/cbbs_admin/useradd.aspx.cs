@@ -139,7 +139,7 @@ namespace IxveTix.cbbs_admin {
 
 		private void btnAddUser_Click(object sender, System.EventArgs e) {
 			if (Page.IsValid) {
-				bool ei = false;
+				bool errorOccurred = false;
 				// Create User Object
 				CBBS_Components_User user = new CBBS_Components_User(Request);
 
@@ -168,23 +168,23 @@ namespace IxveTix.cbbs_admin {
 					else user.Interests = txtInterests.Text;
 					if (txtOther.Text.Length > 1000) user.Other = txtOther.Text.Substring(0, 1000);
 					else user.Other = txtOther.Text;
-					string url = "";
+					string templateFile = "";
 					// is this a new user or an existing user?
 					if (userID != 0) {
 						// get the details
 						user.UserID = userID;
 						user.UpdateUser(false);
 						user.UserDetails();
-						url = Server.MapPath("../cbbs_emailtemplates/updateduserfromadmin.htm");
+						templateFile = Server.MapPath("../cbbs_emailtemplates/updateduserfromadmin.htm");
 					}
 					else {
 						user.AddUser(false);
-						url = Server.MapPath("../cbbs_emailtemplates/newuserfromadmin.htm");
+						templateFile = Server.MapPath("../cbbs_emailtemplates/newuserfromadmin.htm");
 					}
 					// notify user if required
 					if (chkEmailDetails.Checked) {
 						// build the acknowledgement email
-						StreamReader emailTemplate = new StreamReader(url);
+						StreamReader emailTemplate = new StreamReader(templateFile);
 						string strOneLine = "";
 						StringBuilder emailText = new StringBuilder();
 						while ( strOneLine != null ) {
@@ -219,18 +219,18 @@ namespace IxveTix.cbbs_admin {
 					if (sqlex.Message.ToUpper().IndexOf("UNIQUE KEY") != -1) {
 						this.lblError.Visible = true;
 						this.lblError.Text = "The username specified has already been taken. Please try again.";
-						ei = true;
+						errorOccurred = true;
 					} else {
 						this.lblError.Visible = true;
 						this.lblError.Text = "An unexpected database error has occured. " + sqlex.Message;
-						ei = true;
+						errorOccurred = true;
 					}
 				} catch (Exception ex) {
 					this.lblError.Visible = true;
 					this.lblError.Text = "An unexpected error has occured. " + ex.Message;
-					ei = true;
+					errorOccurred = true;
 				}
-				if (!ei) {
+				if (!errorOccurred) {
 					Response.Redirect("userlist.aspx");
 				}
 			}	
