@@ -71,7 +71,7 @@ namespace IxveTix
 					if ( nBytes < 1048576 )	
 						return System.String.Format("{0:#,###}", Convert.ToString((float)(nBytes / 1024)) ) + " KB";	
 					else 
-						return System.String.Format("{0:#.##}", Math.Round((float)(nBytes / 1024f / 1024f), 2).ToString()) + " MB";
+						return System.String.Format("{0:#.##}", Math.Round(nBytes / 1024f / 1024f, 2).ToString()) + " MB";
 				}
 			}
 			catch { return ""; }

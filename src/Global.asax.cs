@@ -51,8 +51,7 @@ namespace IxveTix
 						aUser.IsAdmin = user.IsAdmin; 
 						aUser.Email = user.Email; 
 					
-						string userInfo = ActiveUserInfoSerializer.Serialize (aUser); 
-						System.Web.Security.FormsAuthentication.SetAuthCookie (userInfo, aUser.PersistLogin); 
+						System.Web.Security.FormsAuthentication.SetAuthCookie (ActiveUserInfoSerializer.Serialize (aUser), aUser.PersistLogin); 
 					}
 				} 
 			} 

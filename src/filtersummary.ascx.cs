@@ -22,7 +22,7 @@ namespace IxveTix
 		private void Page_PreRender(object sender, System.EventArgs e)
 		{
 			int requirements = 0;
-			int existers = 0;
+			int commasAdded = 0;
 
 			if(topicListFilter.TotalRecs == 1)
 			{
@@ -63,7 +63,7 @@ namespace IxveTix
 				if(requirements >= 2)
 				{
 					lblSearchCriteria.Text = ",";
-					existers++;
+					commasAdded++;
 				}
 				requirements++;
 				lblSearchCriteria.Text += " matching the search '" + topicListFilter.SearchCriteria + "'";
@@ -71,10 +71,10 @@ namespace IxveTix
 
 			if(topicListFilter.SetSection != string.Empty)
 			{
-				if(requirements >= 2 && existers == 0)
+				if(requirements >= 2 && commasAdded == 0)
 				{
 					lblSection.Text =",";
-					existers++;
+					commasAdded++;
 				}
 				requirements++;
 				lblSection.Text += " belonging to section '" + topicListFilter.SetSection + "'";
@@ -82,10 +82,10 @@ namespace IxveTix
 			
 			if(topicListFilter.UserId != 0)
 			{
-				if(requirements >= 2 && existers == 0)
+				if(requirements >= 2 && commasAdded == 0)
 				{
 					lblPostedBy.Text = ",";
-					existers ++;
+					commasAdded ++;
 				}
 				requirements ++;
 				lblPostedBy.Text += " posted by " + topicListFilter.Username + "";

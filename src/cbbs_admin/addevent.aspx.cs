@@ -77,8 +77,7 @@ namespace IxveTix.cbbs_admin
 
         // Inserted after DataBind so "None" with value 0 stays first; binding afterwards would
         // discard it.
-        ListItem li = new ListItem("None","0");
-        ddlEventCategory.Items.Insert(0,li);
+        ddlEventCategory.Items.Insert(0,new ListItem("None","0"));
 
         if(eventInTime.EventId != 0)
         {
@@ -151,7 +150,7 @@ namespace IxveTix.cbbs_admin
         eventInTime.Location = txtVenue.Text;
 
         int hour = 0;
-        int minute = 0 ,tempMinute=0;
+        int minute = 0 ,second=0;
         string[] arrTimert;
         // An empty time box saves midnight with seconds 0, which the load code reads as "no time
         // given".
@@ -164,11 +163,10 @@ namespace IxveTix.cbbs_admin
           minute = int.Parse(arrTimert[1]);
           // Sets seconds to 1 as a flag that a time was entered, for example "14:30" is stored as
           // 14:30:01.
-          tempMinute = 1;
+          second = 1;
         }
 
-        System.DateTime dt = new System.DateTime(cldDate.SelectedDate.Year,cldDate.SelectedDate.Month,cldDate.SelectedDate.Day,hour,minute,tempMinute);
-        eventInTime.OnDateTime = dt;        
+        eventInTime.OnDateTime = new System.DateTime(cldDate.SelectedDate.Year,cldDate.SelectedDate.Month,cldDate.SelectedDate.Day,hour,minute,second);        
         eventInTime.ContactName = txtContactName.Text;
         eventInTime.ContactEmail = txtContactEmail.Text;
         eventInTime.ContactPhone = txtContactPhone.Text;

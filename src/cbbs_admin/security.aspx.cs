@@ -52,8 +52,7 @@ namespace IxveTix.cbbs_admin{
 			//Pick up any search criteria
 			try
 			{
-				string strSearchCriteria = Request.QueryString["searchcriteria"].ToString();
-				CBBS_UserListFilter.SearchCriteria = strSearchCriteria;
+				CBBS_UserListFilter.SearchCriteria = Request.QueryString["searchcriteria"].ToString();
 			}
 			catch
 			{}
