@@ -109,12 +109,12 @@ namespace IxveTix
 		{    
       this.lnkForums.Click += new System.EventHandler(this.lnkForums_Click);
       this.imgLogout.Click += new System.Web.UI.ImageClickEventHandler(this.imgLogout_Click);
-      this.Init += new System.EventHandler(this.Page_Load);
+      this.Init += new System.EventHandler(this.Page_Init);
       this.PreRender += new System.EventHandler(this.Page_PreRender);
     }
 		#endregion
 
-    private void Page_Load(object sender, System.EventArgs e)
+    private void Page_Init(object sender, System.EventArgs e)
     {
       // Starts from a blank user so an anonymous visitor is not an admin and gets redirected.
       LoggedInUser = new CBBS_Components_ActiveUser();
