@@ -93,9 +93,7 @@ namespace IxveTix
 			
 			if(!(Context.User.Identity.IsAuthenticated) && (CBBS_BBSDetails.SecureToRead))
 			{
-				string loginQuery;
-				loginQuery		= "";
-				loginQuery		= "cboard=" + Server.UrlEncode(CBBS_BBSDetails.Title);
+				string loginQuery = "cboard=" + Server.UrlEncode(CBBS_BBSDetails.Title);
 				Response.Redirect(System.Configuration.ConfigurationSettings.AppSettings["LnkLogin"] 
 					+ "?" + loginQuery 
 					+ "&security=read&ReturnUrl=" 
