@@ -76,7 +76,7 @@ namespace System.Data.SqlClient
 		public SqlDataReader ExecuteReader(CommandBehavior behavior)
 		{
 			PrepareInner();
-			try { return new SqlDataReader(Inner.ExecuteReader(behavior), behavior); }
+			try { return new SqlDataReader(Inner.ExecuteReader(behavior), behavior, connection); }
 			catch (MySqlException e) { throw SqlException.From(e); }
 		}
 

@@ -3,6 +3,7 @@
 // Only the members the code in src/ calls are here.
 namespace System.Data.SqlClient
 {
+	using System.Collections.Generic;
 	using System.Data.Common;
 	using MySqlConnector;
 
@@ -31,18 +32,36 @@ namespace System.Data.SqlClient
 			}
 		}
 
-		// The code leaves some connections open for the garbage collector, as SqlClient's pool allows;
-		// when the pool has run out, collect them (MySqlConnector takes back the sessions of collected
-		// connections) and try once more.
+		// Open connections, each with the SqlConnection that holds it, known weakly.
+		private static readonly Dictionary<MySqlConnection, WeakReference> opened = new Dictionary<MySqlConnection, WeakReference>();
+
+		// The code leaves some connections open for the garbage collector, as SqlClient's pool allows.
+		// MySqlConnector keeps a session in use while a reader is left open on it, so the connections
+		// whose SqlConnection has been collected are closed here, after collecting when the pool is full.
 		public void Open()
 		{
-			try { Inner.Open(); }
-			catch (MySqlException)
+			if (CloseCollected() >= new MySqlConnectionStringBuilder(Inner.ConnectionString).MaximumPoolSize)
 			{
 				GC.Collect();
 				GC.WaitForPendingFinalizers();
-				try { Inner.Open(); }
-				catch (MySqlException e) { throw SqlException.From(e); }
+				CloseCollected();
+			}
+			try { Inner.Open(); }
+			catch (MySqlException e) { throw SqlException.From(e); }
+			lock (opened) opened[Inner] = new WeakReference(this);
+		}
+
+		// Returns how many stay open.
+		private static int CloseCollected()
+		{
+			lock (opened)
+			{
+				foreach (KeyValuePair<MySqlConnection, WeakReference> entry in new List<KeyValuePair<MySqlConnection, WeakReference>>(opened))
+				{
+					if (entry.Key.State != ConnectionState.Closed && !entry.Value.IsAlive) entry.Key.Close();
+					if (entry.Key.State == ConnectionState.Closed) opened.Remove(entry.Key);
+				}
+				return opened.Count;
 			}
 		}
 

@@ -13,11 +13,14 @@ namespace System.Data.SqlClient
 	{
 		private readonly MySqlDataReader inner;
 		private readonly CommandBehavior behavior;
+		// As SqlClient's reader does, it holds its connection, which stays open while the reader is in use.
+		private readonly SqlConnection connection;
 
-		internal SqlDataReader(MySqlDataReader inner, CommandBehavior behavior)
+		internal SqlDataReader(MySqlDataReader inner, CommandBehavior behavior, SqlConnection connection)
 		{
 			this.inner = inner;
 			this.behavior = behavior;
+			this.connection = connection;
 		}
 
 		public bool Read()

@@ -51,7 +51,8 @@ namespace IxveTix.Tests
 			b.Post("btnDestinationNext", "txtInstallPassword", "testpass");
 			InstallResults = WebUtility.HtmlDecode(b.Post("btnInstall").Field("txtResults"));
 			ConnectionString = WebUtility.HtmlDecode(b.Post("btnResultsNext").Field("txtConnectionString"));
-			SetConnectionString(ConnectionString);
+			// A small pool: connections that the site never gets back run it out in a few page views.
+			SetConnectionString(ConnectionString += ";max pool size=10");
 		}
 
 		/// <summary>Points the site at a database (and at the given further settings) and waits until it has restarted with it.</summary>

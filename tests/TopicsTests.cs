@@ -177,6 +177,9 @@ namespace IxveTix.Tests
 			// The remembered filter belongs to its own board only.
 			Assert.Empty(Titles(b.Get("topics.aspx?cbbsid=" + Forum("Other") + "&memory=true")));
 			Assert.Equal(3, Titles(b.Get("topics.aspx?cbbsid=" + f)).Length);
+			// Each view leaves the sections reader open; the site still answers after more views than its pool holds.
+			for (int i = 0; i < 12; i++) b.Get("topics.aspx?cbbsid=" + f);
+			Assert.Contains("cbbsid=" + f, new Browser().Get("default.aspx").Html);
 		}
 
 		[Fact]
