@@ -154,8 +154,7 @@ namespace IxveTix
 
 		public string OutputEmailAddress (string email) 
 		{ 
-			// Registration stores the address HTML-encoded, the administrator's form as typed: shown encoded once either way
-			email = Server.HtmlEncode(Server.HtmlDecode(email));
+			email = Server.HtmlEncode(email);
 			return "<a href='mailto:" + email + "'>" + email + "</a>"; 
 		} 
 

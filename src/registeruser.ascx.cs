@@ -191,7 +191,7 @@ namespace IxveTix {
                 CBBS_User.Username = Server.HtmlEncode(txtUsername.Text);
                 CBBS_User.Password = txtPassword.Text;
                 CBBS_User.Name = Server.HtmlEncode(txtName.Text);
-                CBBS_User.Email = Server.HtmlEncode(txtEmail.Text);
+                CBBS_User.Email = txtEmail.Text;
                 if (txtWebsite.Text.Trim().ToUpper() != "HTTP://") {
                     CBBS_User.Website = Server.HtmlEncode(txtWebsite.Text);
                 }

@@ -22,13 +22,14 @@ namespace IxveTix.Tests
 
 		static string Code(string mail) { return Regex.Match(mail, @"Activation code: (\d{4})").Groups[1].Value; }
 
-		/// <summary>Registers a user (e-mail user@example.com) and returns the mailed activation code.</summary>
-		static string Register(Browser b, string user, string password = "pw1")
+		/// <summary>Registers a user (e-mail user@example.com unless given) and returns the mailed activation code.</summary>
+		static string Register(Browser b, string user, string password = "pw1", string email = null)
 		{
 			var since = DateTime.UtcNow;
+			email = email ?? user + "@example.com";
 			b.Get("register.aspx").Post("btnSubmit", "txtUsername", user, "txtPassword", password, "txtPasswordConfirm", password,
-				"txtName", "Name " + user, "txtEmail", user + "@example.com", "txtTel", "0123 456");
-			return Code(Mail(since, "Subject: Your new account", user + "@example.com"));
+				"txtName", "Name " + user, "txtEmail", email, "txtTel", "0123 456");
+			return Code(Mail(since, "Subject: Your new account", "To: " + email));
 		}
 
 		static Browser Activate(Browser b, string user, string password, string code)
@@ -49,7 +50,7 @@ namespace IxveTix.Tests
 		{
 			string user = Unique("reg");
 			var b = new Browser();
-			string code = Register(b, user, "p&w1"); // the password is kept as typed
+			string code = Register(b, user, "p&w1", "h.o'" + user + "@example.com"); // password and address are kept as typed
 			Assert.Contains("activate=true", b.Url);
 			Assert.Matches(@"^\d{4}$", code);
 			Assert.True(LoggedIn(Activate(b, user, "p&w1", code), user));
