@@ -11,6 +11,7 @@ namespace System.Data.SqlClient
 	{
 		internal readonly MySqlConnection Inner = new MySqlConnection();
 		private string connectionString = "";
+		private uint maxPoolSize;
 
 		public SqlConnection()
 		{
@@ -27,7 +28,9 @@ namespace System.Data.SqlClient
 			get { return connectionString; }
 			set
 			{
-				Inner.ConnectionString = ToMySql(value);
+				MySqlConnectionStringBuilder target = ToMySql(value);
+				Inner.ConnectionString = target.ConnectionString;
+				maxPoolSize = target.MaximumPoolSize;
 				connectionString = value ?? "";
 			}
 		}
@@ -40,7 +43,7 @@ namespace System.Data.SqlClient
 		// whose SqlConnection has been collected are closed here, after collecting when the pool is full.
 		public void Open()
 		{
-			if (CloseCollected() >= new MySqlConnectionStringBuilder(Inner.ConnectionString).MaximumPoolSize)
+			if (CloseCollected() >= maxPoolSize)
 			{
 				GC.Collect();
 				GC.WaitForPendingFinalizers();
@@ -75,7 +78,7 @@ namespace System.Data.SqlClient
 		// - options MySqlConnector doesn't know (packet size) are left out;
 		// - user variables are allowed (@name in the installer's scripts is a MariaDB variable, not a
 		//   parameter), and no column is read as a Guid (the code reads its 32-digit refs as strings).
-		private static string ToMySql(string sqlServerForm)
+		private static MySqlConnectionStringBuilder ToMySql(string sqlServerForm)
 		{
 			DbConnectionStringBuilder source = new DbConnectionStringBuilder();
 			source.ConnectionString = sqlServerForm ?? "";
@@ -92,7 +95,7 @@ namespace System.Data.SqlClient
 			}
 			target.AllowUserVariables = true;
 			target.GuidFormat = MySqlGuidFormat.None;
-			return target.ConnectionString;
+			return target;
 		}
 	}
 
